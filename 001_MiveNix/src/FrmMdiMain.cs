@@ -18,7 +18,7 @@ namespace MiveNix
         private void FrmMdiMain_Load(object sender, EventArgs e)
         {
             QuickWeb qw = new QuickWeb();
-            qw.ProxyIp = "192.168.1.253:8883";
+            qw.ProxyIp = Public_Config.ProxyIp;
             qw.ProxyUserName = "proxyuser";
             qw.ProxyPassWord = "<proxy-password>";
             HttpResult result = qw.Get("https://www.google.com");

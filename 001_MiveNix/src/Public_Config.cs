@@ -1,4 +1,3 @@
-using DotNet4.Utilities.UtilCache;
 using System.Configuration;
 using DotNet4.Utilities;
 using quadaDex;
@@ -12,6 +11,10 @@ namespace MiveNix
         /// 关闭按钮时是否最小化
         /// </summary>
         static public bool HideByCloseBtn;
+        /// <summary>
+        /// 主界面加载时使用的代理地址
+        /// </summary>
+        static public string ProxyIp = "192.168.1.253:8883";
         #endregion
 
         public static void LoadSetting()
@@ -21,6 +24,7 @@ namespace MiveNix
             st.SelectNodeBySet();
             // HideByCloseBtn stays false until this runs or when the attribute is absent.
             HideByCloseBtn = st.GetAttrValue("HideByCloseBtn", false);
+            ProxyIp = st.GetAttrValue("ProxyIp", ProxyIp);
         }
     }
 }

@@ -1,10 +1,9 @@
 using quadaDex.Pram;
-using quadaDex.Properties;
 using System;
 
 namespace quadaDex
 {
-    public class LorvoDor
+    public static class LorvoDor
     {
 
         /// <summary>
@@ -12,7 +11,7 @@ namespace quadaDex
         /// </summary>
         /// <param name="dt"></param>
         /// <returns></returns>
-        public static int GetWeek_index(DateTime dt)
+        public static int GetWeek_index(this DateTime dt)
         {
             // DayOfWeek numbers Sunday as 0, so it is moved to 7 to give a Monday-first range of 1
             // to 7.
@@ -67,7 +66,7 @@ namespace quadaDex
             // Jan to 31 Jan gives 0.
             return (dt2.Year * 12 + dt2.Month) - (dt1.Year * 12 + dt1.Month);
         }
-        public static DateTime GetMonthStart(DateTime dt)
+        public static DateTime GetMonthStart(this DateTime dt)
         {
             // Keeps the Kind of dt and drops the time of day.
             return dt.AddDays(-dt.Day+1).Date;

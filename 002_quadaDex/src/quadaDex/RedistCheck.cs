@@ -397,7 +397,7 @@ namespace quadaDex
         /// 检测是否安装了VC2019
         /// </summary>
         /// <returns></returns>
-        public static bool IsInstall_VC2019(InstallBit installBit)
+        public static bool IsInstall_VC2019(InstallBit installBit = InstallBit.All)
         {
             return IsInstall_VC(installBit, "vcruntime140.dll", 14.22,27821);
         }
