@@ -13,7 +13,7 @@ start_proxy "$work"
 # the settings point the program at that proxy
 mkdir -p "$out/UserDb"
 if ! grep -q ProxyIp "$out/UserDb/Setting.dat" 2>/dev/null; then
-  echo '<root><list id="Setting" ProxyIp="127.0.0.1:18888" /></root>' > "$out/UserDb/Setting.dat"
+  echo "<root><list id=\"Setting\" ProxyIp=\"127.0.0.1:$PROXY_PORT\" /></root>" > "$out/UserDb/Setting.dat"
 fi
 export MONO_IOMAP=all
 if [ -n "${DISPLAY:-}" ]; then

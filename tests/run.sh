@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Builds everything and runs all the tests under Mono and Xvfb, with a local HTTP proxy
 # (proxy.sh) started for the proxy tests and stopped at the end.
-# The last line printed is "N passed, N failed".
+# The last line printed is "N passed, N failed". Arguments go to the xunit runner (e.g. -class X).
 set -u
 cd "$(dirname "$0")/.."
 root=$(pwd)
@@ -11,14 +11,14 @@ trap 'kill $(cat "$work"/*.pid 2>/dev/null) 2>/dev/null; rm -rf "$work"' EXIT
 trap 'exit 130' INT TERM
 
 # local proxy for QuickWeb
-export TEST_PROXY=127.0.0.1:18888
 source ./proxy.sh
 start_proxy "$work"
+export TEST_PROXY=127.0.0.1:$PROXY_PORT
 
 export MONO_IOMAP=all
 runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48)/xunit.console.exe
 cd tests/bin/Debug/net48
-xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" Tests.dll -noshadow -parallel none | tee "$work/out.txt"
+xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" Tests.dll -noshadow -parallel none "$@" | tee "$work/out.txt"
 total=$(grep -oE "Total: [0-9]+" "$work/out.txt" | tail -1 | grep -oE "[0-9]+")
 failed=$(grep -oE "Failed: [0-9]+" "$work/out.txt" | tail -1 | grep -oE "[0-9]+")
 skipped=$(grep -oE "Skipped: [0-9]+" "$work/out.txt" | tail -1 | grep -oE "[0-9]+")
