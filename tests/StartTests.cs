@@ -59,6 +59,44 @@ namespace Tests
     }
 
     /// <summary>
+    /// P8: unhandled errors show a message box and leave the error file beside the program.
+    /// </summary>
+    public class ErrorTests
+    {
+        [Fact]
+        public void UnhandledErrorsShowMessageAndWriteErrorFile()
+        {
+            Type program = typeof(FrmMdiMain).Assembly.GetType("MiveNix.Program");
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+            var cases = new (string method, object args, string file)[]
+            {
+                ("Application_ThreadException", new ThreadExceptionEventArgs(new Exception("ui boom")), "线程错误.txt"),
+                ("CurrentDomain_UnhandledException", new UnhandledExceptionEventArgs(new Exception("worker boom"), false), "错误.txt"),
+            };
+            foreach (var c in cases)
+            {
+                string file = Path.Combine(Application.StartupPath, c.file);
+                File.Delete(file);
+                int boxes = 0;
+                // The message box is modal: a timer inside its loop closes it.
+                using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) { boxes++; f.Close(); }
+                    };
+                    timer.Start();
+                    program.GetMethod(c.method, flags).Invoke(null, new object[] { null, c.args });
+                }
+                Assert.True(boxes > 0);
+                string text = File.ReadAllText(file);
+                File.Delete(file);
+                Assert.Contains("错误描述:" + (c.file == "错误.txt" ? "worker boom" : "ui boom"), text);
+            }
+        }
+    }
+
+    /// <summary>
     /// Shared test helpers.
     /// </summary>
     public static class Ui
