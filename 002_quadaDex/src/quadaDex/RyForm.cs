@@ -1,4 +1,3 @@
-using quadaDex.Properties;
 using System;
 using System.Drawing;
 using System.Linq;
