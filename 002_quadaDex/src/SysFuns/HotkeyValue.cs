@@ -129,17 +129,17 @@ namespace SysFuns
                 fsModifiers |= 1;
 
             }
-            else if ((__Modifiers & Keys.Control) != 0)
+            if ((__Modifiers & Keys.Control) != 0)
             {
                 fsModifiers |= 2;
 
             }
-            else if ((__Modifiers & Keys.Shift) != 0)
+            if ((__Modifiers & Keys.Shift) != 0)
             {
                 fsModifiers |= 4;
 
             }
-            else if ((__Modifiers & Keys.LWin) != 0)
+            if ((__Modifiers & Keys.LWin) != 0)
             {
                 fsModifiers |= 8;
             }
@@ -253,7 +253,7 @@ namespace SysFuns
                         && IsKeyModifier(key_ArgbHex[2]))
                         || (key_ArgbHex[0] == key_ArgbHex[1])
                         || (key_ArgbHex[1] == key_ArgbHex[2])
-                        || (key_ArgbHex[2] == key_ArgbHex[3])
+                        || (key_ArgbHex[0] == key_ArgbHex[2])
                         )
                     {
                         Th.T_Modifiers = 0;

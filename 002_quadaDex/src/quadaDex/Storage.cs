@@ -77,7 +77,7 @@ namespace quadaDex
 			try
 			{
 
-				if (sFilePath != "" && !Directory.Exists(Path.GetDirectoryName(sFilePath)))
+				if (Path.GetDirectoryName(sFilePath) != "" && !Directory.Exists(Path.GetDirectoryName(sFilePath)))
 				{
 					Directory.CreateDirectory(Path.GetDirectoryName(sFilePath));
 				}
