@@ -14,6 +14,7 @@ namespace MiveNix.Config
             Soft_ConstInfo.UserDataFolder = RyFiles.GetRealPath(Soft_ConstInfo.UserDataFolder);
             Soft_ConstInfo.SysDataFolder = RyFiles.GetRealPath(Soft_ConstInfo.SysDataFolder);
             RyFiles.CreateDirectory(Soft_ConstInfo.UserDataFolder);
+            Obvitec_Db.CreateTable();
             Public_Config.LoadSetting();
             Application.Run(new FrmMdiMain());
         }

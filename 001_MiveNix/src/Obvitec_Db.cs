@@ -4,7 +4,6 @@ using System.Data;
 using quadaDex;
 using talveVik;
 using talveVik.DataProvider;
-using ryWsh;
 
 namespace MiveNix
 {

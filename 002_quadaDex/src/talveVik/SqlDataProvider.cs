@@ -14,8 +14,8 @@ namespace talveVik
     public class SqlDataProvider : IDbInterface
     {
         /// <summary>
-        /// Holds only the message of the most recent failure from ReadData or ExecuteNonQuery; it
-        /// is never cleared on success, so a stale message can outlive the call that set it.
+        /// Holds the message of the most recent failure, including those MSSQLDb reports; it is
+        /// never cleared on success, so a stale message can outlive the call that set it.
         /// </summary>
         private string error_text = "";
         private SqlTransaction tr;
@@ -36,6 +36,18 @@ namespace talveVik
         /// </summary>
         public int IsOpened { get; private set; } = 0;
 
+        /// <summary>
+        /// 构造
+        /// </summary>
+        public SqlDataProvider()
+        {
+            // Connection errors from MSSQLDb reach GetLastError this way.
+            myDb.OnError += new MSSQLDb.ErrorHandler(MyDb_OnError);
+        }
+        private void MyDb_OnError(object sender, string errorStr, string errorId)
+        {
+            error_text = errorStr;
+        }
 
         /// <summary>
         /// 使用连接字符串连接数据库
