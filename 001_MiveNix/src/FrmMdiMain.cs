@@ -13,6 +13,9 @@ namespace MiveNix
         {
             InitializeComponent();
             this.MdiForms.Add(new Form1());//创建mdi界面时加载mdi子界面
+            galreNo.ButtonEx btnSetting = new galreNo.ButtonEx { Text = "设置", Dock = DockStyle.Right };
+            btnSetting.Click += (s, e) => new FrmSetting().ShowDialog(this);
+            panel1.Controls.Add(btnSetting);
         }
 
         private void FrmMdiMain_Load(object sender, EventArgs e)
@@ -22,6 +25,12 @@ namespace MiveNix
             qw.ProxyUserName = "proxyuser";
             qw.ProxyPassWord = "<proxy-password>";
             HttpResult result = qw.Get("https://www.google.com");
+
+            Form scan = new FrmScan();
+            scan.Icon = this.Icon;
+            scan.MdiParent = this;
+            scan.WindowState = FormWindowState.Maximized;
+            scan.Show();
 
             Form frm = new Form1();
             frm.Icon = this.Icon;
