@@ -15,6 +15,8 @@ mkdir -p "$out/UserDb"
 if ! grep -q ProxyIp "$out/UserDb/Setting.dat" 2>/dev/null; then
   echo "<root><list id=\"Setting\" ProxyIp=\"127.0.0.1:$PROXY_PORT\" /></root>" > "$out/UserDb/Setting.dat"
 fi
+# Mono's registry starts empty; Windows always has the Run key that 开机时启动软件 writes to
+mkdir -p ~/.mono/registry/CurrentUser/software/microsoft/windows/currentversion/run
 export MONO_IOMAP=all
 if [ -n "${DISPLAY:-}" ]; then
   mono "$out/MiveNix.exe" "$@" &
