@@ -146,13 +146,12 @@ namespace galreNo
             }
             g = 0.5f * (fMax + min);
             b = 0;
-            // Black, grey and white end with saturation 0; both branches below are skipped when
-            // lightness is exactly 0.5.
+            // Black, grey and white end with saturation 0.
             if (g == 0 || fMax == min)
             {
                 b = 0;
             }
-            else if (0 < g && g < 0.5)
+            else if (0 < g && g <= 0.5)
             {
                 b = (fMax - min) / (g * 2);
             }

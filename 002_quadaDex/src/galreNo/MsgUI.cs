@@ -1,5 +1,4 @@
 using quadaDex;
-using galreNo.Pram;
 using System;
 using System.Windows.Forms;
 
@@ -60,7 +59,7 @@ namespace galreNo
                 // tick. If ShowDateTime is set after Title, the age appears within one second.
                 if (ShowDateTime)
                 {
-                    lblTitle.Text = value + "(" + Pram.Pram.DateDiff(AddTime, DateTime.Now) + ")";
+                    lblTitle.Text = value + "(" + LorvoDor.DateDiff(AddTime, DateTime.Now) + ")";
                 }
                 else
                 {
@@ -157,7 +156,7 @@ namespace galreNo
             if (ShowDateTime)
             {
                 // This must stay in step with the Title setter, which formats the same text.
-                lblTitle.Text = _title + "(" + Pram.Pram.DateDiff(AddTime, DateTime.Now) + ")";
+                lblTitle.Text = _title + "(" + LorvoDor.DateDiff(AddTime, DateTime.Now) + ")";
             }
             else
             {

@@ -27,14 +27,14 @@ namespace galreNo
             // covered too.
             if (m.Msg == 0xf || m.Msg == 0x133)
             {
-                IntPtr hDC = Win32.GetWindowDC(m.HWnd);
+                IntPtr hDC = WinAPI.User32.GetWindowDC(m.HWnd);
                 if (hDC.ToInt32() == 0)
                 {
                     return;
                 }
                 Graphics g = Graphics.FromHdc(hDC);
                 ControlPaint.DrawBorder(g, new Rectangle(0, 0, Width, Height), SkinHelp.DefalutBorderColor, ButtonBorderStyle.Solid);
-                Win32.ReleaseDC(m.HWnd, hDC);
+                WinAPI.User32.ReleaseDC(m.HWnd, hDC);
             }
         }
 

@@ -1,4 +1,3 @@
-using galreNo.Pram;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -90,12 +89,14 @@ namespace galreNo
 
         private void Button_Click(object sender, System.EventArgs e)
         {
+            // Forwarding raises Click on the button, which runs this handler again with the button
+            // as sender; that run toggles Selected, so every click toggles it once, whichever part
+            // was clicked.
             if (!(sender is UserControl))
             {
                 base.OnClick(e);
+                return;
             }
-            // Every click toggles Selected, whichever part was clicked, after Click has been
-            // forwarded.
             Selected = !Selected;
         }
 
