@@ -17,16 +17,10 @@
 
 typedef struct { char *text; char **line; size_t n; } Lines;
 
-/* Ini passes section, key, default and value as byte arrays (Encoding.GetBytes) without a closing
- * null. Mono hands over the array's data, which the array header's element count just precedes;
- * a marshalled string instead holds its null within the (malloc) size word found there. */
+/* Copy of a null-terminated argument; null stays null. */
 static char *arg(const char *p)
 {
-	size_t n;
-	if (!p) return NULL;
-	n = *(const uintptr_t *)(p - sizeof(uintptr_t));
-	if (strnlen(p, n) < n) n = strlen(p);
-	return strndup(p, n);
+	return p ? strdup(p) : NULL;
 }
 
 static char *unix_path(const char *file)

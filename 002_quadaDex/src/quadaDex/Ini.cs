@@ -132,11 +132,12 @@ public class Ini
     private byte[] GetBytes(string s)
     {
         // Null has to stay null and not become an empty array, because the API gives a null
-        // section or key its special meaning (listing or deleting).
+        // section or key its special meaning (listing or deleting). The API reads a C string,
+        // so the bytes end in a null.
         if (s == null) {
             return null;
         }
-        return Encoding.GetBytes(s);
+        return Encoding.GetBytes(s + "\0");
     }
 
     /// <summary>
