@@ -17,7 +17,7 @@ if ! grep -q ProxyIp "$out/UserDb/Setting.dat" 2>/dev/null; then
 fi
 # Mono's registry starts empty; Windows always has the Run key that 开机时启动软件 writes to
 mkdir -p ~/.mono/registry/CurrentUser/software/microsoft/windows/currentversion/run
-export MONO_IOMAP=all
+export MONO_IOMAP=all FONTCONFIG_FILE="$(pwd)/fonts.conf"
 if [ -n "${DISPLAY:-}" ]; then
   mono "$out/MiveNix.exe" "$@" &
 else
