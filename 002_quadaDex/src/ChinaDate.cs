@@ -1903,9 +1903,8 @@ public static class ChinaDate
             SolarTerm solarTerm = new SolarTerm();
 
             double tmp = GetJieQiDayTimeFromYear(year, i, true);
-            // The month and day split always uses 2005's month lengths, whatever year is asked
-            // for.
-            double tmpb = AntiDayDifference(2005, Math.Floor(tmp));                   // 获得月日
+            // The month and day split uses the month lengths of the year asked for.
+            double tmpb = AntiDayDifference(year, Math.Floor(tmp));                   // 获得月日
             double Month = Math.Floor(tmpb / 100.0);
             int TheHour = (int)Math.Floor(GetTail(tmp) * 24);                         // 求得时
             int TheMinute = (int)Math.Floor((GetTail(tmp) * 24 - TheHour) * 60);      // 求得分  

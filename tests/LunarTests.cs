@@ -1,0 +1,38 @@
+using System;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// L1: lunar dates, leap months, solar terms and the dog days from ChinaDate.
+    /// </summary>
+    public class LunarTests
+    {
+        [Fact]
+        public void LunarDatesBothWaysAndLeapMonth()
+        {
+            Assert.True(ChinaDate.GetLunarFromDay(2024, 2, 10, out int y, out int m, out int d, out bool leap));
+            Assert.Equal((2024, 1, 1, false), (y, m, d, leap));
+            Assert.Equal("[龙]甲辰年 正月初一", ChinaDate.GetChinaDate(new DateTime(2024, 2, 10)));
+            Assert.Equal("春节", ChinaDate.GetChinaHoliday(new DateTime(2024, 2, 10)));
+
+            // 2023 has a leap second month, starting on 22 March
+            Assert.Equal(2, ChinaDate.GetLunarLeapMonth(2023));
+            Assert.True(ChinaDate.GetDayFromLunar(2023, 2, 1, true, out int ay, out int am, out int ad));
+            Assert.Equal(new DateTime(2023, 3, 22), new DateTime(ay, am, ad));
+        }
+
+        [Fact]
+        public void SolarTermsAndDogDays()
+        {
+            Assert.Equal("清明", ChinaDate.GetSolarTerm(new DateTime(2024, 4, 4)));
+            Assert.Equal("", ChinaDate.GetSolarTerm(new DateTime(2024, 4, 5)));
+            SolarTerm[] terms = ChinaDate.GetSolarTerm(2024, 12);
+            Assert.Equal("大雪", terms[0].Name);
+            Assert.Equal(("冬至", 21), (terms[1].Name, terms[1].SolarTermDateTime.Day));
+
+            Assert.Equal(new DateTime(2024, 7, 15), ChinaDate.Get3Fu(2024, 0).Date);
+            Assert.Equal(new DateTime(2024, 8, 14), ChinaDate.Get3Fu(2024, 2).Date);
+        }
+    }
+}
