@@ -12,7 +12,7 @@ trap 'exit 130' INT TERM
 
 # local proxy for QuickWeb
 source ./proxy.sh
-start_proxy "$work"
+start_proxy "$work" local
 export TEST_PROXY=127.0.0.1:$PROXY_PORT
 
 # throwaway MariaDB on 127.0.0.1 for the MySQL provider tests (stopped by the EXIT trap)
