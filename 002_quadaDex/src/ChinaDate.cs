@@ -581,29 +581,10 @@ public static class ChinaDate
         if (zhi == 0) { zhi = 10; }
 
         int sx;
-        // Animal and branch index from the Gregorian year, in 1..12. 2024 gives 2021 % 12 = 5, 龙
-        // and 辰. The remainder stays non-negative only from year 3 on.
-        sx = (AYear - 3) % 12;
+        // Animal and branch index from the lunar year as well, in 1..12. 2024 gives 2021 % 12 = 5,
+        // 龙 and 辰. The remainder stays non-negative only from year 3 on.
+        sx = (LunarYear - 3) % 12;
         if (sx == 0) { sx = 12; }
-
-        // Only the day is compared with term 2's day, so this relies on that term falling in
-        // February. The stem still comes from the lunar year.
-        if (AMonth == 2)
-        {	// 2月特殊处理：立春日及以后按当年生肖年，否则按上年生肖年
-            int NewMonth;
-            GetJieQiInAYear(AYear, 2, out NewMonth, out int JieQiDay, out int AHour, out int AMinitue);
-            if (ADay < JieQiDay)
-            {
-                sx--;
-                if (sx == 0) { sx = 12; };
-            }
-        }
-        else if (AMonth < 2)
-        {	//1月按上年生肖年
-            // Every January date takes the previous year's animal and branch.
-            sx--;
-            if (sx == 0) { sx = 12; };
-        }
 
         // Produces the shape "[龙]甲辰年": animal, then stem, then branch.
         tmp = string.Format("[{0}]{1}{2}年", cShengXiao[sx - 1], cgan[zhi - 1], czhi[sx - 1]);
@@ -1388,11 +1369,6 @@ public static class ChinaDate
             DayX1--;
             if (DayX1 < 1) { DayX1 += 30; }
         }
-        if (AYear == 2025 && ((AMonth == 4 && ADay >= 7) || (AMonth == 5 && ADay <= 26)))
-        {
-            DayX1++;
-            if (DayX1 > 30) { DayX1 -= 30; }
-        }
 
         // DayX1 stays -1 when no whole step matched, and the caller then receives -1 with mpNone.
         tmp = DayX1;
@@ -1847,8 +1823,7 @@ public static class ChinaDate
         int[] day = { 0, 31, 28, 31, 30, 31, 30, 31, 31, 30, 31, 30, 31 };
         if (tmp == 1)
         {
-            if (((y % 100 == 0) && (y % 4 == 0)) || (y % 400 == 0)) day[2] = day[2] + 1;
-            else if (y % 4 == 0) day[2] = day[2] + 1;
+            if ((y % 4 == 0) && ((y % 100 != 0) || (y % 400 == 0))) day[2] = day[2] + 1;
         }
         int x = 0;
         // Sums the lengths of the months before m (day[0] is 0), then adds d, so 1 January is 1.
