@@ -87,7 +87,7 @@ namespace Tests
         }
 
         [Fact]
-        public void MySqlProviderRunsTheOperationsWithUserVariables()
+        public void MySqlProviderCreatesTablesKeepsEveryValueTypeAndRunsTheOperations()
         {
             string conn = Environment.GetEnvironmentVariable("TEST_MYSQL");
             Assert.False(string.IsNullOrEmpty(conn), "TEST_MYSQL is not set (tests/run.sh starts MariaDB)");
@@ -95,8 +95,27 @@ namespace Tests
             Assert.Equal(1, db.ConnDb(conn));
             // "@v :=" is a user variable, which needs the Allow User Variables that ConnDb adds.
             Assert.Equal("2", db.ReadData("select @v := 2 as v").Tables[0].Rows[0]["v"].ToString());
-            db.ExecuteNonQuery("drop table if exists people");
-            Assert.Equal(0, db.ExecuteNonQuery("create table people (id int auto_increment primary key, name varchar(50), age int)"));
+            db.ExecuteNonQuery("drop table if exists made, people");
+
+            DateTime dt = new DateTime(2024, 6, 10, 8, 30, 15);
+            RyQuickSQL q = new RyQuickSQL("made");
+            q.AddField("s", "甲辰年 五月初五");
+            q.List.Add(new SQLIitem("s20", "端午", 20));
+            q.AddField("i", 3000000000L);
+            q.AddField("d", 0.1);
+            q.AddField("dt", dt);
+            q.AddField("b", new byte[] { 0, 1, 255 });
+            Assert.Equal(0, db.CreateDb(q));
+            Assert.Equal(1, db.Insert(q));
+            Assert.Equal(1, db.Insert(q));
+            DataRow row = db.ReadData("made", 2).Tables[0].Rows[0];
+            Assert.Equal(("甲辰年 五月初五", "端午", 3000000000L, 0.1, dt), ((string)row["s"], (string)row["s20"], (long)row["i"], (double)row["d"], (DateTime)row["dt"]));
+            Assert.Equal(new byte[] { 0, 1, 255 }, (byte[])row["b"]);
+
+            RyQuickSQL people = new RyQuickSQL("people");
+            people.AddField("name", "");
+            people.AddField("age", 0);
+            Assert.Equal(0, db.CreateDb(people));
             CommonJobs(db);
         }
 
@@ -109,6 +128,7 @@ namespace Tests
             l.Stop();
             SqlDataProvider db = new SqlDataProvider();
             Assert.Equal(-1, db.ConnDb("Data Source=127.0.0.1," + port + ";Initial Catalog=test;User ID=sa;Password=x;Connect Timeout=3"));
+            Assert.Empty(db.ReadData("select 1").Tables);
             Assert.NotEqual("", db.GetLastError());
             db.Free();
         }

@@ -18,7 +18,7 @@ export TEST_PROXY=127.0.0.1:$PROXY_PORT
 # throwaway MariaDB on 127.0.0.1 for the MySQL provider tests (stopped by the EXIT trap)
 db_port=${MYSQL_PORT:-13306}
 mariadb-install-db --no-defaults --user=root --datadir="$work/db" --auth-root-authentication-method=normal > "$work/db.log" 2>&1
-mariadbd --no-defaults --user=root --datadir="$work/db" --skip-networking=0 --bind-address=127.0.0.1 \
+mariadbd --no-defaults --user=root --datadir="$work/db" --character-set-server=utf8mb4 --collation-server=utf8mb4_general_ci --skip-networking=0 --bind-address=127.0.0.1 \
   --port=$db_port --socket="$work/db.sock" --pid-file="$work/mariadb.pid" >> "$work/db.log" 2>&1 &
 for i in $(seq 60); do mariadb-admin --no-defaults -S "$work/db.sock" -uroot ping > /dev/null 2>&1 && break; sleep 0.5; done
 mariadb --no-defaults -S "$work/db.sock" -uroot -e "CREATE DATABASE testdb; CREATE USER tester@'127.0.0.1' IDENTIFIED BY 'testpw'; GRANT ALL ON testdb.* TO tester@'127.0.0.1';" \

@@ -444,9 +444,8 @@ namespace talveVik
         /// <returns></returns>
         public int CreateDb(RyQuickSQL mySQL)
         {
-            // This builds the same bracketed column syntax as the SQL Server version, apart from
-            // the binary column type.
-            string strSQL = "CREATE TABLE " + mySQL.TableName + " ([ID] INTEGER PRIMARY KEY,";
+            // MySQL column syntax: names in backticks, and an ID that counts up by itself.
+            string strSQL = "CREATE TABLE " + mySQL.TableName + " (`ID` INTEGER PRIMARY KEY AUTO_INCREMENT,";
             for (int i = 0; i < mySQL.List.Count; i++)
             {
                 SQLIitem item = mySQL.List[i];
@@ -454,30 +453,30 @@ namespace talveVik
                 {
                     if (item.len == 0)
                     {
-                        strSQL += "[" + item.Field + "] [nvarchar](max),";
+                        strSQL += "`" + item.Field + "` LONGTEXT,";
                     }
                     else
                     {
-                        strSQL += "[" + item.Field + "] [nvarchar](" + item.len.ToString() + "),";
+                        strSQL += "`" + item.Field + "` VARCHAR(" + item.len.ToString() + "),";
                     }
                 }
                 else if (item.value is Int64 || item.value is Int32)
                 {
-                    strSQL += "[" + item.Field + "] [int] 0,";
+                    strSQL += "`" + item.Field + "` BIGINT DEFAULT 0,";
                 }
                 else if (item.value is Single || item.value is Double)
                 {
-                    strSQL += "[" + item.Field + "] [float] 0,";
+                    strSQL += "`" + item.Field + "` DOUBLE DEFAULT 0,";
                 }
                 else if (item.value is DateTime)
                 {
-                    strSQL += "[" + item.Field + "] [DATETIME],";
+                    strSQL += "`" + item.Field + "` DATETIME,";
                 }
                 else if (item.value is byte[])
                 {
                     // Byte arrays map to LONGBLOB here, where the SQL Server version uses
                     // varbinary(max).
-                    strSQL += "[" + item.Field + "] [LONGBLOB],";
+                    strSQL += "`" + item.Field + "` LONGBLOB,";
                 }
 
 

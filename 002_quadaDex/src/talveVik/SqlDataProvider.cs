@@ -14,8 +14,8 @@ namespace talveVik
     public class SqlDataProvider : IDbInterface
     {
         /// <summary>
-        /// Holds the message of the most recent failure, including those MSSQLDb reports; it is
-        /// never cleared on success, so a stale message can outlive the call that set it.
+        /// Holds only the message of the most recent failure from ReadData or ExecuteNonQuery; it
+        /// is never cleared on success, so a stale message can outlive the call that set it.
         /// </summary>
         private string error_text = "";
         private SqlTransaction tr;
@@ -36,18 +36,6 @@ namespace talveVik
         /// </summary>
         public int IsOpened { get; private set; } = 0;
 
-        /// <summary>
-        /// 构造
-        /// </summary>
-        public SqlDataProvider()
-        {
-            // Connection errors from MSSQLDb reach GetLastError this way.
-            myDb.OnError += new MSSQLDb.ErrorHandler(MyDb_OnError);
-        }
-        private void MyDb_OnError(object sender, string errorStr, string errorId)
-        {
-            error_text = errorStr;
-        }
 
         /// <summary>
         /// 使用连接字符串连接数据库
@@ -246,6 +234,7 @@ namespace talveVik
             try
             {
                 SqlCommand myCommand = myDb.SQL_cn.CreateCommand();
+                myCommand.Transaction = tr;
 
                 myCommand.Parameters.Clear();
                 // A null array means no parameters; the array is expected to hold SqlParameter
@@ -326,6 +315,7 @@ namespace talveVik
             try
             {
                 SqlCommand myCommand = myDb.SQL_cn.CreateCommand();
+                myCommand.Transaction = tr;
 
                 myCommand.Parameters.Clear();
                 if (Parameter != null) myCommand.Parameters.AddRange(Parameter);
@@ -444,7 +434,7 @@ namespace talveVik
         public int CreateDb(RyQuickSQL mySQL)
         {
             // An ID primary key is always added first, so the column list never starts empty.
-            string strSQL = "CREATE TABLE " + mySQL.TableName + " ([ID] INTEGER PRIMARY KEY,";
+            string strSQL = "CREATE TABLE " + mySQL.TableName + " ([ID] INTEGER IDENTITY(1,1) PRIMARY KEY,";
             for (int i = 0; i < mySQL.List.Count; i++)
             {
                 SQLIitem item = mySQL.List[i];
@@ -463,11 +453,11 @@ namespace talveVik
                 }
                 else if (item.value is Int64 || item.value is Int32)
                 {
-                    strSQL += "[" + item.Field + "] [int] 0,";
+                    strSQL += "[" + item.Field + "] [int] DEFAULT 0,";
                 }
                 else if (item.value is Single || item.value is Double)
                 {
-                    strSQL += "[" + item.Field + "] [float] 0,";
+                    strSQL += "[" + item.Field + "] [float] DEFAULT 0,";
                 }
                 else if (item.value is DateTime)
                 {
@@ -490,8 +480,8 @@ namespace talveVik
         /// </summary>
         public void BeginTransaction()
         {
-            // The transaction is started on the connection, but commands created by this class are
-            // not given it.
+            // The transaction is started on the connection, and the commands this class creates
+            // run inside it.
             tr = myDb.SQL_cn.BeginTransaction();
         }
         /// <summary>
