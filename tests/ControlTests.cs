@@ -72,6 +72,8 @@ namespace Tests
                     txt.Text = bad;
                     Assert.Equal("错误", frm.LblColor.Text);
                     Assert.Equal(Color.FromArgb(0x10, 0x20, 0x30).ToArgb(), frm.LblColor.BackColor.ToArgb());
+                    // the caption is the inverse colour, opaque
+                    Assert.Equal(Color.FromArgb(0xEF, 0xDF, 0xCF).ToArgb(), frm.LblColor.ForeColor.ToArgb());
                 }
                 txt.Text = "rgb(1,2,3)";
                 Assert.Equal("示例", frm.LblColor.Text);
@@ -98,6 +100,11 @@ namespace Tests
                 Pump();
                 Assert.Equal("Ctrl+Shift+A", hk.Text);
                 Assert.Equal((6, Keys.A), (hk.T_Modifiers, hk.T_Key));
+                // Win alone and with Alt: Win is kept as LWin, which is no Shift
+                hk.T_Modifiers = 9;
+                Assert.Equal(9, hk.T_Modifiers);
+                hk.T_Modifiers = 8;
+                Assert.Equal(8, hk.T_Modifiers);
             }
         }
 

@@ -77,6 +77,7 @@ namespace Tests
 
             Assert.Equal(0, st.LoadFromXMLText("<root><list"));
             Assert.Equal("<root></root>", st.XMLText);
+            Assert.Equal("ab", new Storage("<root><list>a</list><list>b</list></root>").GetText());
             Assert.Equal(0, st.LoadFromFile(Path.Combine(TempDir(), "none.xml")));
             Assert.Equal(0, st.GetNodeCount());
         }
@@ -182,6 +183,8 @@ namespace Tests
 
             Assert.True(Strings.IsMatchStr("run.bat", "*.bat"));
             Assert.False(Strings.IsMatchStr("runxbat", "*.bat"));
+            Assert.False(Strings.IsMatchStr("run.bat.txt", "*.bat"));
+            Assert.False(Strings.IsMatchStr("ab.bat", "?.bat"));
             Assert.Equal("x.txt", Strings.ReplaceByMatch("a1.txt", "a?", "x"));
             Assert.Equal("(1)", Strings.GetMatchStr("f(1).bat", "(?)", false));
             Assert.Equal("x-x-c", Strings.Replace("AB-ab-c", "ab", "x", true));

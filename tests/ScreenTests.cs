@@ -93,7 +93,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ScanClickClearsListsRunsWorkerAndReportsDone()
+        public void ScanClickClearsListsRunsWorkerLogsAndReportsDone()
         {
             using (FrmScan frm = ShownScan("old"))
             {
@@ -105,6 +105,11 @@ namespace Tests
                 WaitFor(() => btn.Text == "扫描");
                 Assert.Equal("状态:扫描完毕,共发现0个.", F<ToolStripStatusLabel>(frm, "TsState").Text);
                 Assert.Equal("游戏名[0]", F<OLVColumn>(frm, "OlvGameName").Text);
+
+                FastObjectListView lv = F<FastObjectListView>(frm, "LvLogs");
+                Assert.Equal(new[] { "扫描完毕,共发现0个.", "开始扫描..." }, new[] { LogText(lv, 0), LogText(lv, 1) });
+                F<ToolStripMenuItem>(frm, "导出日志ToolStripMenuItem").PerformClick();
+                Assert.Contains("扫描完毕,共发现0个.", Clipboard.GetText());
             }
         }
 

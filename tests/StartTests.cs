@@ -35,12 +35,13 @@ namespace Tests
         [Fact]
         public void QuickWebGetsThroughProxyAndReportsWrongPassword()
         {
-            using (HttpListener server = Ui.StartServer("hello from the test server", out string url))
+            using (HttpListener server = Ui.StartServer("你好 from the test server", out string url))
             {
                 QuickWeb qw = new QuickWeb { ProxyIp = Ui.Proxy, ProxyUserName = "proxyuser", ProxyPassWord = "<proxy-password>" };
                 var result = qw.Get(url);
                 Assert.Equal(HttpStatusCode.OK, result.StatusCode);
-                Assert.Equal("hello from the test server", result.Html);
+                // the reply names no charset: the page is read as UTF-8
+                Assert.Equal("你好 from the test server", result.Html);
 
                 qw.ProxyPassWord = "wrong";
                 Assert.Equal(HttpStatusCode.ProxyAuthenticationRequired, qw.Get(url).StatusCode);
@@ -142,7 +143,7 @@ namespace Tests
                     {
                         var ctx = server.GetContext();
                         byte[] bytes = Encoding.UTF8.GetBytes(body);
-                        ctx.Response.ContentType = "text/plain; charset=utf-8";
+                        ctx.Response.ContentType = "text/plain";
                         ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                         ctx.Response.Close();
                     }

@@ -143,12 +143,15 @@ namespace MiveNix
                 // Clears both flags before handing the UI back, so the next click starts a new
                 // scan.
                 Thread th = new Thread(() => {
+                    AddLog("开始扫描...");
 
                     IsExit = false;
                     IsRunning = false;
                     Invoke(new Action(() => {
+                        string state = "扫描完毕,共发现" + LvCbResult.GetItemCount().ToString() + "个.";
                         OlvGameName.Text = "游戏名[" + LvCbResult.GetItemCount().ToString() + "]";
-                        TsState.Text = "状态:扫描完毕,共发现" + LvCbResult.GetItemCount().ToString() + "个.";
+                        TsState.Text = "状态:" + state;
+                        AddLog(state);
                         BtnScan.Text = "扫描";
                     }));
                 });

@@ -1,3 +1,5 @@
+// Stand-in for the skin renderer's skinned form: it keeps the theme's settings and the form's
+// background colour, but draws no caption, border or shadow.
 using System.Drawing;
 using System.Windows.Forms;
 

@@ -1,3 +1,5 @@
+// Stand-in for the skin renderer's MDI form: its children show as tabs on a plain tool strip;
+// it keeps the theme's settings but draws no caption, border or shadow.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -1,3 +1,5 @@
+// Stand-in for the skin renderer's form theme: it only keeps the settings that the form
+// designers set; nothing draws them.
 using System.Drawing;
 using System.Windows.Forms;
 using MGdu.WinFormUI;

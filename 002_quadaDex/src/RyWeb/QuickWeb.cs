@@ -62,7 +62,8 @@ namespace RyWeb
             Encoding encoding = Encoding.UTF8;
             try
             {
-                if (!string.IsNullOrEmpty(response.CharacterSet)) { encoding = Encoding.GetEncoding(response.CharacterSet); }
+                // 文本类型的CharacterSet总不为空,所以只在Content-Type写明charset时才用它,否则按UTF-8
+                if (response.ContentType.IndexOf("charset", StringComparison.OrdinalIgnoreCase) >= 0) { encoding = Encoding.GetEncoding(response.CharacterSet); }
             }
             catch { }
             using (StreamReader reader = new StreamReader(response.GetResponseStream(), encoding))

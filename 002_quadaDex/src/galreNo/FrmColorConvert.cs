@@ -33,8 +33,8 @@ namespace galreNo
 
         private void LblColor_BackColorChanged(object sender, EventArgs e)
         {
-            // Inverts alpha as well, so a fully opaque swatch gets a fully transparent caption.
-            LblColor.ForeColor = Color.FromArgb(255 - LblColor.BackColor.A, 255 - LblColor.BackColor.R, 255 - LblColor.BackColor.G, 255 - LblColor.BackColor.B);
+            // Inverts the colour only, so the caption stays opaque.
+            LblColor.ForeColor = Color.FromArgb(255 - LblColor.BackColor.R, 255 - LblColor.BackColor.G, 255 - LblColor.BackColor.B);
         }
 
         private void TxtColor_TextChanged(object sender, EventArgs e)

@@ -59,7 +59,7 @@ namespace galreNo
 					nMod = nMod | (1);
 				if ((m_Modifiers & Keys.Control) != 0)
 					nMod = nMod | 2;
-				if ((m_Modifiers & Keys.Shift) != 0 || (m_Modifiers & Keys.LShiftKey) != 0 || (m_Modifiers & Keys.RShiftKey) != 0)
+				if ((m_Modifiers & Keys.Shift) != 0)
 					nMod = nMod | 4;
 				if ((m_Modifiers & Keys.LWin) != 0 || (m_Modifiers & Keys.RWin) != 0)
 					nMod = nMod | 8;

@@ -38,13 +38,7 @@ namespace galreNo
             st.SelectNodeBySet();
             foreach (SettingItem item in items)
             {
-                switch (item.Control)
-                {
-                    case CheckBox chk: chk.Checked = st.GetAttrValue(item.Name, Convert.ToBoolean(item.DefValue)); break;
-                    case RadioButton rb: rb.Checked = st.GetAttrValue(item.Name, Convert.ToBoolean(item.DefValue)); break;
-                    case NumericUpDown num: num.Value = st.GetAttrValue(item.Name, Convert.ToDecimal(item.DefValue)); break;
-                    default: item.Control.Text = st.GetAttrValue(item.Name, Convert.ToString(item.DefValue)); break;
-                }
+                if (item.Control is CheckBox chk) { chk.Checked = st.GetAttrValue(item.Name, Convert.ToBoolean(item.DefValue)); }
             }
         }
         /// <summary>
@@ -58,13 +52,7 @@ namespace galreNo
             st.SelectNodeBySet();
             foreach (SettingItem item in items)
             {
-                switch (item.Control)
-                {
-                    case CheckBox chk: st.SetAttrValue(item.Name, chk.Checked); break;
-                    case RadioButton rb: st.SetAttrValue(item.Name, rb.Checked); break;
-                    case NumericUpDown num: st.SetAttrValue(item.Name, num.Value); break;
-                    default: st.SetAttrValue(item.Name, item.Control.Text); break;
-                }
+                if (item.Control is CheckBox chk) { st.SetAttrValue(item.Name, chk.Checked); }
             }
             return st.SaveToFile(path) == 1;
         }

@@ -857,9 +857,7 @@ namespace quadaDex
 
 		public string GetText()
 		{
-			// XmlDocument does not override ToString, so this returns the type name and not the
-			// XML.
-			return this.xmlDoc.ToString();
+			return this.xmlDoc.InnerText;
 		}
 		public string Text
 		{

@@ -352,9 +352,8 @@ namespace quadaDex
                         return @"\" + m.Value;
                 }
             });
-            // The pattern has no anchors, so a match anywhere in str counts; "*.bat" matches
-            // "a.bat.txt".
-            Regex reg = new Regex(likestr2);
+            // Anchored, so the whole of str has to match; "*.bat" does not match "a.bat.txt".
+            Regex reg = new Regex("^" + likestr2 + "$");
             return reg.IsMatch(str);
         }
 
