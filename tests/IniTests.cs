@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using galreNo;
@@ -61,6 +62,15 @@ namespace Tests
             Assert.Equal("休", Mark(cal, new DateTime(2026, 10, 1)));
             Assert.Equal("班", Mark(cal, new DateTime(2026, 10, 10)));
             Assert.Null(Mark(cal, new DateTime(2026, 10, 8)));
+
+            // the program's calendar tab reads the file shipped in its own SysDb folder
+            using (MiveNix.Form1 tab = new MiveNix.Form1())
+            {
+                tab.Show();
+                ChinaCalendar own = tab.Controls.OfType<ChinaCalendar>().Single();
+                own.DateTime = new DateTime(2026, 1, 4);
+                Assert.Equal("班", Mark(own, new DateTime(2026, 1, 4)));
+            }
         }
 
         [Fact]

@@ -185,6 +185,7 @@ namespace Tests
             Assert.False(Strings.IsMatchStr("runxbat", "*.bat"));
             Assert.False(Strings.IsMatchStr("run.bat.txt", "*.bat"));
             Assert.False(Strings.IsMatchStr("ab.bat", "?.bat"));
+            Assert.False(Strings.IsMatchStr(".bat", "?.bat"));
             Assert.Equal("x.txt", Strings.ReplaceByMatch("a1.txt", "a?", "x"));
             Assert.Equal("(1)", Strings.GetMatchStr("f(1).bat", "(?)", false));
             Assert.Equal("x-x-c", Strings.Replace("AB-ab-c", "ab", "x", true));
@@ -237,6 +238,14 @@ namespace Tests
             Assert.Same(gb, check(new byte[] { 0xEF }, gb));
             Assert.Same(gb, TxtFileEncoder.GetEncoding(Path.Combine(dir, "none.txt"), gb));
             Assert.False(TxtFileEncoder.IsUTF8Bytes(gbBytes));
+
+            // from a stream: the BOM alone tells UTF-16, a short stream is no error, and UTF-8
+            // whose first character runs past the fourth byte is still UTF-8
+            Func<byte[], Encoding> fromStream = bytes => TxtFileEncoder.GetEncoding(new MemoryStream(bytes));
+            Assert.Equal(1200, fromStream(Encoding.Unicode.GetPreamble().Concat(Encoding.Unicode.GetBytes("中文")).ToArray()).CodePage);
+            Assert.Equal(1201, fromStream(Encoding.BigEndianUnicode.GetPreamble().Concat(Encoding.BigEndianUnicode.GetBytes("中文")).ToArray()).CodePage);
+            Assert.Same(Encoding.Default, fromStream(new byte[] { 0xEF }));
+            Assert.Equal(65001, fromStream(Encoding.UTF8.GetBytes("ab中文")).CodePage);
             Directory.Delete(dir, true);
         }
 
@@ -380,6 +389,8 @@ namespace Tests
             }
             Assert.Null(Network.GetMac("0011223344"));
             Assert.Null(Network.GetMac("00112233445G"));
+            // a wake-up goes to the subnet's broadcast address: here the loopback one, 127.255.255.255
+            Assert.Equal(1, Network.WakeUp("127.255.255.1", "001122334455"));
         }
 
         [Fact]

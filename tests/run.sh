@@ -26,10 +26,11 @@ mariadb --no-defaults -S "$work/db.sock" -uroot -e "CREATE DATABASE testdb; CREA
 export TEST_MYSQL="Server=127.0.0.1;Port=$db_port;Database=testdb;Uid=tester;Pwd=testpw;SslMode=None"
 
 export MONO_IOMAP=all FONTCONFIG_FILE="$(pwd)/fonts.conf"
-runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48)/xunit.console.exe
 cd tests/bin/Debug/net48
+# the runner beside the tests, so the program's folder (Application.StartupPath) holds its SysDb
+cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.* .
 # Mono now and then hangs while it shuts down after the run: the summary line counts, under a time limit
-timeout 600 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" Tests.dll -noshadow -noappdomain -parallel none "$@" | tee "$work/out.txt"
+timeout 600 xvfb-run -a -s "-screen 0 1280x1024x24" mono xunit.console.exe Tests.dll -noshadow -noappdomain -parallel none "$@" | tee "$work/out.txt"
 total=$(grep -oE "Total: [0-9]+" "$work/out.txt" | tail -1 | grep -oE "[0-9]+")
 failed=$(grep -oE "Failed: [0-9]+" "$work/out.txt" | tail -1 | grep -oE "[0-9]+")
 skipped=$(grep -oE "Skipped: [0-9]+" "$work/out.txt" | tail -1 | grep -oE "[0-9]+")

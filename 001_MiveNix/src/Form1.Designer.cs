@@ -35,8 +35,7 @@ namespace MiveNix
             // 
             this.chinaCalendar1.BackColor = System.Drawing.Color.White;
             this.chinaCalendar1.DateTime = new System.DateTime(2022, 6, 8, 16, 4, 14, 729);
-            this.chinaCalendar1.HolidayFolder = "D:\\Program Files\\Microsoft Visual Studio\\2022\\Professional\\Common7\\IDE\\SysDb\\H" +
-    "olidays";
+            this.chinaCalendar1.HolidayFolder = ".\\SysDb\\Holidays";
             this.chinaCalendar1.Location = new System.Drawing.Point(30, 25);
             this.chinaCalendar1.Name = "chinaCalendar1";
             this.chinaCalendar1.Size = new System.Drawing.Size(642, 381);

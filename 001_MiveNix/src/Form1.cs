@@ -8,7 +8,6 @@ namespace MiveNix
         {
             // Builds the calendar control; its holiday folder is set here.
             InitializeComponent();
-            chinaCalendar1.HolidayFolder = Soft_ConstInfo.SysDataFolder + @"\Holidays";
         }
     }
 }

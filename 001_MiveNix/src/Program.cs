@@ -65,7 +65,8 @@ namespace MiveNix
             }
             else
             {
-                return args.RequestingAssembly;
+                // Not found in either folder: the runtime goes on with its own search.
+                return null;
             }
         }
     }

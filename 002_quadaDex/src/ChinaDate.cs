@@ -1825,6 +1825,7 @@ public static class ChinaDate
         {
             if ((y % 4 == 0) && ((y % 100 != 0) || (y % 400 == 0))) day[2] = day[2] + 1;
         }
+        else if ((tmp == 0) && (y % 4 == 0)) day[2] = day[2] + 1;   // 儒略历每四年一闰
         int x = 0;
         // Sums the lengths of the months before m (day[0] is 0), then adds d, so 1 January is 1.
         for (int i = 0; i <= m - 1; i++)

@@ -15,7 +15,7 @@ namespace QuickMsg
         /// controls.
         /// </summary>
         public delegate void MsgEventHandler(object sender, MsgArgs e);
-        public delegate void ClosingEventHandler(object sender, Boolean cancel);
+        public delegate void ClosingEventHandler(object sender, ref Boolean cancel);
         public delegate void SizeEventHandler(object sender, int Width, int Height);
         #region 变量和事件声明
 
@@ -27,6 +27,9 @@ namespace QuickMsg
         private delegate IntPtr WndProcDelegate(IntPtr hwnd, Int32 Msg, IntPtr wParam, IntPtr lParam);
         [DllImport("User32.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.Winapi)]
         static extern IntPtr SetWindowLong(IntPtr hWnd,
+            int nIndex, WndProcDelegate wndProcDelegate);
+        [DllImport("User32.dll", EntryPoint = "SetWindowLongPtr", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.Winapi)]
+        static extern IntPtr SetWindowLongPtr(IntPtr hWnd,
             int nIndex, WndProcDelegate wndProcDelegate);
 
         private readonly IntPtr handle;
@@ -43,8 +46,8 @@ namespace QuickMsg
             wndProcDelegate = new WndProcDelegate(WndProc);
             // -4 is GWL_WNDPROC: the form's window procedure is replaced and the old one kept for
             // chaining. The delegate field keeps the thunk alive; if it were collected, native
-            // calls would go to freed code.
-            oldWndFunc = SetWindowLong(handle, -4, wndProcDelegate);
+            // calls would go to freed code. A 64-bit process needs the Ptr form.
+            oldWndFunc = IntPtr.Size == 8 ? SetWindowLongPtr(handle, -4, wndProcDelegate) : SetWindowLong(handle, -4, wndProcDelegate);
         }
 
         /// <summary>
@@ -53,7 +56,8 @@ namespace QuickMsg
         ~CustomMsg() {
             // The finalizer runs on the GC thread, possibly after the window is gone, and puts
             // back the original procedure.
-            WinAPI.User32.SetWindowLong(handle, -4, oldWndFunc);
+            if (IntPtr.Size == 8) WinAPI.User32.SetWindowLongPtr(handle, -4, oldWndFunc);
+            else WinAPI.User32.SetWindowLong(handle, -4, oldWndFunc);
         }
 
         /// <summary>
@@ -161,7 +165,7 @@ public class MsgClient
             object v = RyMemoryShare.ReadFromMemory(  1024 , typeof(Int64), main_id);
             if (v == null) {
                 IsOk = false;
-                // MSG stays null here, so Send and SendHeart would then throw.
+                // MSG stays null here, so Send and SendHeart then send nothing.
                 return;
             }
             main_handle = new IntPtr((Int64)v);
@@ -185,7 +189,7 @@ public class MsgClient
         }
 
         public void Send(int wParam, string msg) {
-            MSG.Send(main_handle, wParam, msg);
+            MSG?.Send(main_handle, wParam, msg);
         }
         /// <summary>
         /// 发送心跳包
@@ -193,7 +197,7 @@ public class MsgClient
         public void SendHeart() {
             // Sent synchronously through Send2; the main window answers "heart", which updates
             // Last_RecvTime.
-            MSG.Send2(main_handle, 1000, "heart");
+            MSG?.Send2(main_handle, 1000, "heart");
         }
 
         /// <summary>
@@ -219,9 +223,8 @@ public class MsgClient
                     case "close":
                         IsOk = false;
                         bool cancel = false;
-                        // cancel is passed by value, so a handler cannot change it and OnClose is
-                        // always raised.
-                        OnClosing?.Invoke(this, cancel);
+                        // A handler sets cancel to keep OnClose from being raised.
+                        OnClosing?.Invoke(this, ref cancel);
                         if (!cancel) {
                             OnClose?.Invoke(this, new EventArgs());
                         }

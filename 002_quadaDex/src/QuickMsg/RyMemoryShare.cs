@@ -30,7 +30,7 @@ namespace QuickMsg
         private const int INVALID_HANDLE_VALUE = -1;
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         private static extern IntPtr SendMessage(IntPtr hWnd, int Msg, int wParam, IntPtr lParam);
-        [DllImport("Kernel32.dll", CharSet = CharSet.Auto)]
+        [DllImport("Kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern IntPtr CreateFileMapping(int hFile, IntPtr lpAttributes, uint flProtect, uint dwMaxSizeHi, uint dwMaxSizeLow, string lpName);
         [DllImport("Kernel32.dll", CharSet = CharSet.Auto)]
         private static extern IntPtr OpenFileMapping(uint dwDesiredAccess, [MarshalAs(UnmanagedType.Bool)]
@@ -172,7 +172,7 @@ namespace QuickMsg
                     // An existing mapping of this name is not reused. The new handle is closed and
                     // -3 is returned, so a name can only be written again after every holder has
                     // released it, for example through DelMemory.
-                    if (ERROR_ALREADY_EXISTS == GetLastError())
+                    if (ERROR_ALREADY_EXISTS == Marshal.GetLastWin32Error())
                     {
                         CloseHandle(ptr);
                         return -3;

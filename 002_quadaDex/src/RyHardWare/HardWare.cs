@@ -18,8 +18,9 @@ namespace RyHardWare
         /// </summary>
         public string GetWMI(string sql)
         {
-            ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher(sql);
-            ManagementObjectCollection.ManagementObjectEnumerator enumerator = searcher.Get().GetEnumerator();
+            using ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher(sql);
+            using ManagementObjectCollection results = searcher.Get();
+            ManagementObjectCollection.ManagementObjectEnumerator enumerator = results.GetEnumerator();
             string reStr = "";
             while (enumerator.MoveNext())
             {
@@ -59,8 +60,9 @@ namespace RyHardWare
         public static string GetMemoryInfo()
         {
             string reStr = "";
-            ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher("select * from Win32_PhysicalMemory");
-            ManagementObjectCollection.ManagementObjectEnumerator enumerator = searcher.Get().GetEnumerator();
+            using ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher("select * from Win32_PhysicalMemory");
+            using ManagementObjectCollection results = searcher.Get();
+            ManagementObjectCollection.ManagementObjectEnumerator enumerator = results.GetEnumerator();
             long capacity = 0;
             int nums = 0;
             Dictionary<string, int> dict = new Dictionary<string, int>();
@@ -165,8 +167,9 @@ namespace RyHardWare
         public static string GetVideoInfo()
         {
             string reStr = "";
-            ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher("select * from Win32_VideoController");
-            ManagementObjectCollection.ManagementObjectEnumerator enumerator = searcher.Get().GetEnumerator();
+            using ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher("select * from Win32_VideoController");
+            using ManagementObjectCollection results = searcher.Get();
+            ManagementObjectCollection.ManagementObjectEnumerator enumerator = results.GetEnumerator();
             while (enumerator.MoveNext())
             {
                 PropertyDataCollection p = enumerator.Current.Properties;
@@ -208,8 +211,9 @@ namespace RyHardWare
         public static List<string> GetDiskListInfo()
         {
             List<string> reList = new List<string>();
-            ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher("select * from Win32_DiskDrive");
-            ManagementObjectCollection.ManagementObjectEnumerator enumerator = searcher.Get().GetEnumerator();
+            using ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher("select * from Win32_DiskDrive");
+            using ManagementObjectCollection results = searcher.Get();
+            ManagementObjectCollection.ManagementObjectEnumerator enumerator = results.GetEnumerator();
             while (enumerator.MoveNext())
             {
                 PropertyDataCollection p = enumerator.Current.Properties;
@@ -298,8 +302,9 @@ namespace RyHardWare
         public static string GetBaseBoardInfo()
         {
             string reStr = "";
-            ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher("select * from WIN32_BaseBoard");
-            ManagementObjectCollection.ManagementObjectEnumerator enumerator = searcher.Get().GetEnumerator();
+            using ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher("select * from WIN32_BaseBoard");
+            using ManagementObjectCollection results = searcher.Get();
+            ManagementObjectCollection.ManagementObjectEnumerator enumerator = results.GetEnumerator();
             while (enumerator.MoveNext())
             {
                 PropertyDataCollection p = enumerator.Current.Properties;
@@ -379,11 +384,11 @@ namespace RyHardWare
         //获取CPU信息
         public static string GetCPU()
         {
-            System.Management.ManagementObjectSearcher search = new ManagementObjectSearcher();
+            using System.Management.ManagementObjectSearcher search = new ManagementObjectSearcher();
             // Only Name is requested. Identical processors on several sockets are grouped as
             // "(name)*count".
             search.Query = new SelectQuery("Win32_Processor ", "", new string[] { "Name" });
-            System.Management.ManagementObjectCollection info = search.Get();
+            using System.Management.ManagementObjectCollection info = search.Get();
             ManagementObjectCollection.ManagementObjectEnumerator enumerator = info.GetEnumerator();
             string CPUName = "";
             Dictionary<string, int> dict = new Dictionary<string, int>();

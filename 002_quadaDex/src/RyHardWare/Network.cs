@@ -85,7 +85,9 @@ namespace RyHardWare
                     return -2;
                 }
                 IPAddress ipAddress = IPAddress.Parse(_ip);
-                UdpClient upd = new UdpClient();
+                using UdpClient upd = new UdpClient();
+                // The packet goes to the subnet's broadcast address, which the socket must allow.
+                upd.EnableBroadcast = true;
 
                 byte[] bIP = ipAddress.GetAddressBytes();
                 bIP[bIP.Length - 1] = 255;
@@ -130,7 +132,7 @@ namespace RyHardWare
                 {
                     return -2;
                 }
-                UdpClient upd = new UdpClient();
+                using UdpClient upd = new UdpClient();
                 upd.Connect(_hostname, port);
                 byte[] bData = new byte[102];
                 int iCount;

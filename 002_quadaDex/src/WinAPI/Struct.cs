@@ -21,6 +21,18 @@ namespace WinAPI
         }
 
         /// <summary>
+        /// Windows的RECT:左上角和右下角的坐标,宽为Right - Left,高为Bottom - Top
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
+        public struct RECT
+        {
+            public int Left;
+            public int Top;
+            public int Right;
+            public int Bottom;
+        }
+
+        /// <summary>
         /// UpdateLayeredWindow的混合方式
         /// </summary>
         [StructLayout(LayoutKind.Sequential, Pack = 1)]

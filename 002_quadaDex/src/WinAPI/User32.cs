@@ -33,10 +33,20 @@ namespace WinAPI
         public static extern bool MoveWindow(IntPtr hWnd, int x, int y, int width, int height, bool repaint);
 
         [DllImport("User32.dll")]
+        public static extern bool ReleaseCapture();
+
+        [DllImport("User32.dll")]
         public static extern IntPtr CallWindowProc(IntPtr lpPrevWndFunc, IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam);
 
         [DllImport("User32.dll", EntryPoint = "SetWindowLong")]
         public extern static IntPtr SetWindowLong(IntPtr hwnd, int nIndex, IntPtr dwNewLong);
+
+        /// <summary>
+        /// SetWindowLong for a 64-bit process, where a pointer such as a window procedure does not
+        /// fit in a LONG; 32-bit user32 has no such entry point.
+        /// </summary>
+        [DllImport("User32.dll", EntryPoint = "SetWindowLongPtr")]
+        public extern static IntPtr SetWindowLongPtr(IntPtr hwnd, int nIndex, IntPtr dwNewLong);
 
         [DllImport("User32", CharSet = CharSet.Auto)]
         public static extern uint SetWindowLong(IntPtr hWnd, int nIndex, int dwNewLong);
@@ -110,8 +120,12 @@ namespace WinAPI
         [DllImport("User32.dll")]
         public static extern int SendMessage(IntPtr hwnd, int msg, int wParam, ref Struct.COPYDATASTRUCT IParam);
 
+        /// <summary>
+        /// Returns before the message is handled, so lParam must point to memory that stays valid
+        /// until the receiver is done with it; the caller frees it then.
+        /// </summary>
         [DllImport("user32.dll")]
-        public static extern void PostMessage(IntPtr hWnd, int msg, int wParam, ref Struct.COPYDATASTRUCT IParam);
+        public static extern bool PostMessage(IntPtr hWnd, int msg, int wParam, IntPtr IParam);
 
         [DllImport("User32", CharSet = CharSet.Auto)]
         public static extern IntPtr LoadCursorFromFile(string filename);
@@ -135,10 +149,10 @@ namespace WinAPI
                                                  [MarshalAs(UnmanagedType.LPTStr)] string lpszWindow);
 
         [DllImport("User32", CharSet = CharSet.Auto)]
-        public static extern bool InvalidateRect(IntPtr hwnd, ref Rectangle rect, [MarshalAs(UnmanagedType.Bool)] bool bErase);
+        public static extern bool InvalidateRect(IntPtr hwnd, ref Struct.RECT rect, [MarshalAs(UnmanagedType.Bool)] bool bErase);
 
         [DllImport("User32", CharSet = CharSet.Auto)]
-        public static extern bool ValidateRect(IntPtr hwnd, ref Rectangle rect);
+        public static extern bool ValidateRect(IntPtr hwnd, ref Struct.RECT rect);
 
         [DllImport("User32", CharSet = CharSet.Auto)]
         public static extern int GetWindowLong(IntPtr hWnd, int dwStyle);
@@ -156,7 +170,7 @@ namespace WinAPI
         public static extern int GetClientRect(IntPtr hwnd, out Rectangle rect);
 
         [DllImport("User32", CharSet = CharSet.Auto)]
-        public static extern bool GetWindowRect(IntPtr hWnd, out Rectangle rect);
+        public static extern bool GetWindowRect(IntPtr hWnd, out Struct.RECT rect);
 
         /// <summary>
         /// The window needs the WS_EX_LAYERED extended style. SetLastError is set, so a failure can

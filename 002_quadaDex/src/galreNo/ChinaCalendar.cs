@@ -124,8 +124,9 @@ namespace galreNo
 			set
 			{
 				// The grid is rebuilt only when the value changes. Assigning the current date
-				// again does not refresh holidays or the highlight of today.
-				if (_DateTime != value)
+				// again does not refresh holidays or the highlight of today. A date outside the
+				// years NumYear can show is not taken.
+				if (_DateTime != value && value.Year >= this.NumYear.Minimum && value.Year <= this.NumYear.Maximum)
 				{
 					_DateTime = value;
 					
@@ -721,7 +722,8 @@ namespace galreNo
 		private void LunarDay_Paint(object sender, PaintEventArgs e)
 		{
 			if (this.Selected)
-				e.Graphics.DrawRectangle(new Pen(Color.DeepSkyBlue, this.border_width), new Rectangle(0, 0, this.Width, this.Height));
+				using (Pen pen = new Pen(Color.DeepSkyBlue, this.border_width))
+					e.Graphics.DrawRectangle(pen, new Rectangle(0, 0, this.Width, this.Height));
 		}
 
 		private void DrawBorder(Graphics g, Rectangle rect, RoundStyle roundStyle, int radius)

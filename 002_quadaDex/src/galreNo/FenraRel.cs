@@ -21,7 +21,7 @@ namespace galreNo
 				if (e.Index < 0)
 					return;
 
-				StringFormat stringFormat = new StringFormat { LineAlignment = StringAlignment.Center };
+				using StringFormat stringFormat = new StringFormat { LineAlignment = StringAlignment.Center };
 				// 绘制背景
 				e.DrawBackground();
 				// 绘制焦点框
@@ -32,7 +32,8 @@ namespace galreNo
 				// bounds height of 20 and a text height of 14 give y = Bounds.Y + 3.
 				float y = e.Bounds.Y + ((e.Bounds.Height - (int)sizeF.Height) / 2);
 				// 绘制文本
-				e.Graphics.DrawString(Items[e.Index].ToString(), e.Font, new SolidBrush(e.ForeColor), e.Bounds.X, y);
+				using (SolidBrush brush = new SolidBrush(e.ForeColor))
+					e.Graphics.DrawString(Items[e.Index].ToString(), e.Font, brush, e.Bounds.X, y);
 			};
 		}
 

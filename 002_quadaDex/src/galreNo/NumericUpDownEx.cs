@@ -34,6 +34,7 @@ namespace galreNo
                 }
                 Graphics g = Graphics.FromHdc(hDC);
                 ControlPaint.DrawBorder(g, new Rectangle(0, 0, Width, Height), SkinHelp.DefalutBorderColor, ButtonBorderStyle.Solid);
+                g.Dispose();
                 WinAPI.User32.ReleaseDC(m.HWnd, hDC);
             }
         }

@@ -79,7 +79,8 @@ namespace galreNo
                 }
             }
             else
-                e.Graphics.DrawRectangle(new Pen(BorderColor), new Rectangle(0, 0, this.Width - 1, this.Height - 1));
+                using (Pen pen = new Pen(BorderColor))
+                    e.Graphics.DrawRectangle(pen, new Rectangle(0, 0, this.Width - 1, this.Height - 1));
         }
 
         private void DrawBorder(Graphics g, Rectangle rect, RoundStyle roundStyle, int radius)
@@ -90,7 +91,7 @@ namespace galreNo
             rect.Height -= 1;
             using (GraphicsPath path = Drawing.CreatePath(rect, radius, roundStyle, false))
             {
-                SolidBrush b = new SolidBrush(TileBackColor);
+                using (SolidBrush b = new SolidBrush(TileBackColor))
                 using (Pen pen = new Pen(BorderColor))
                 {
                     // The fill comes before the outline so the fill does not cover the border.

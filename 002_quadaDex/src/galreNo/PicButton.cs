@@ -76,14 +76,14 @@ namespace galreNo
         private void Button_MouseLeave(object sender, System.EventArgs e)
         {
             // Once the overlay is shown it covers the whole button, so only leaving the overlay
-            // counts as leaving the button.
+            // counts as leaving the button. A selected button keeps its overlay.
             ZhLoading zhLoad = sender as ZhLoading;
             if (zhLoad == null)
                 return;
             if (Mouse_Enter)
             {
                 Mouse_Enter = false;
-                zhLoading1.HideLoad();
+                if (!Selected) zhLoading1.HideLoad();
             }
         }
 

@@ -109,14 +109,17 @@ namespace galreNo
                 // The left strip is 25 px wide and the white area starts at x = 27. The 2 px
                 // between them is not filled here.
                 g.FillRectangle(b, 0, 0, 25, Height);
+                b.Dispose();
                 //右边区域
                 b = new SolidBrush(Color.White);
                 g.FillRectangle(b, 27, 0, Width - 27, Height);
+                b.Dispose();
 
-                Pen pen = new Pen(Color.FromArgb(51, 132, 223), 1f);
                 // The outline sits one pixel inside the region with radius 5, inside the region's
                 // 7x7 corners.
-                e.Graphics.DrawPath(pen, CreateRoundedRectanglePath(new Rectangle(1, 1, ClientSize.Width - 3, Height - 3), 5));
+                using (Pen pen = new Pen(Color.FromArgb(51, 132, 223), 1f))
+                using (GraphicsPath path = CreateRoundedRectanglePath(new Rectangle(1, 1, ClientSize.Width - 3, Height - 3), 5))
+                    e.Graphics.DrawPath(pen, path);
             }
             // Base painting runs last so the items draw over these backgrounds.
             base.OnPaint(e);

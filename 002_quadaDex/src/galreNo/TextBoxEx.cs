@@ -70,7 +70,7 @@ namespace galreNo
 
         private bool _HotTrack = true;
         private Color _BorderColor = SkinHelp.DefalutBorderColor;
-        private Color _HotColor = SkinHelp.DefalutBorderColor;
+        private Color _HotColor = Color.FromArgb(0x33, 0x5E, 0xA8);
 
         /// <summary>
         /// Set on mouse move and cleared on mouse leave. It is read only when HotTrack is on.
@@ -148,6 +148,7 @@ namespace galreNo
                 // to cover columns 0 to 99.
                 g.DrawRectangle(BorderPen, 0, 0, this.Width - 1, this.Height - 1);
                 BorderPen.Dispose();
+                g.Dispose();
                 m.Result = IntPtr.Zero;
                 // Each GetWindowDC must be matched by a ReleaseDC.
                 ReleaseDC(m.HWnd, hdc);

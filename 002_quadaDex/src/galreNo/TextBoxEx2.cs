@@ -56,7 +56,8 @@ namespace galreNo
 
         private void TextBoxEx2_Paint(object sender, PaintEventArgs e)
         {
-            e.Graphics.DrawRectangle(new Pen(SkinHelp.DefalutBorderColor), new Rectangle(0, 0, this.Width - 1, this.Height - 1));
+            using (Pen pen = new Pen(SkinHelp.DefalutBorderColor))
+                e.Graphics.DrawRectangle(pen, new Rectangle(0, 0, this.Width - 1, this.Height - 1));
         }
         private void TextBoxEx2_Resize(object sender, EventArgs e)
         {
@@ -424,7 +425,10 @@ namespace galreNo
                 HaveTextShow();
                 if (Text == "")
                 {
+                    // Clearing the hint is not a change of Text, so no TextChanged is raised.
+                    isProcUse = true;
                     txtInfo.Text = "";
+                    isProcUse = false;
                 }
                 base.OnEnter(e);
             }

@@ -76,11 +76,13 @@ namespace quadaDex
 
         }
         /// <summary>
-        /// Single-GUID overload: with All both architectures must be installed, and the x86 check
-        /// runs first, so a missing x86 product skips the x64 query.
+        /// Single-GUID overload: with All both architectures must be installed on a 64-bit OS, and
+        /// the x86 check runs first, so a missing x86 product skips the x64 query. A 32-bit OS has
+        /// only the x86 product, so there All checks just that.
         /// </summary>
         private static bool HaveInstallVc(InstallBit installBit, string GUID_x86, string GUID_X64)
         {
+            if (installBit == InstallBit.All && !Environment.Is64BitOperatingSystem) installBit = InstallBit.X86;
             if (installBit == InstallBit.All)
             {
                 // Short-circuit && means the slow x64 query is made only when x86 is already
@@ -103,7 +105,9 @@ namespace quadaDex
         private static bool HaveInstallVc(InstallBit installBit, string[] GUID_x86, string[] GUID_X64)
         {
             // Array overload: any one GUID in a list is enough for that architecture; an empty
-            // list means that architecture counts as not installed.
+            // list means that architecture counts as not installed. On a 32-bit OS All checks
+            // only the x86 list.
+            if (installBit == InstallBit.All && !Environment.Is64BitOperatingSystem) installBit = InstallBit.X86;
             if (installBit == InstallBit.All)
             {
                 bool x86Installed = false;

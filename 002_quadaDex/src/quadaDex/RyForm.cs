@@ -36,9 +36,9 @@ namespace quadaDex
                 if (e.Index < 0) return;
                 e.DrawBackground();
                 e.DrawFocusRectangle();
-                // A new brush is created on every draw and not disposed; the text is offset 3
-                // pixels down.
-                e.Graphics.DrawString(list.Items[e.Index].ToString(), e.Font, new SolidBrush(e.ForeColor), e.Bounds.X, e.Bounds.Y + 3);
+                // The text is offset 3 pixels down.
+                using (SolidBrush brush = new SolidBrush(e.ForeColor))
+                    e.Graphics.DrawString(list.Items[e.Index].ToString(), e.Font, brush, e.Bounds.X, e.Bounds.Y + 3);
 
             };
         }

@@ -170,7 +170,7 @@ namespace quadaDex
                 try
                 {
                     System.Net.WebRequest request = System.Net.WebRequest.Create(url);
-                    System.Net.WebResponse response = request.GetResponse();
+                    using System.Net.WebResponse response = request.GetResponse();
                     byte[] bytes = null;
                     using (var ms = new MemoryStream())
                     {
@@ -188,10 +188,9 @@ namespace quadaDex
                         }
                         else
                         {
-                            // CopyTo left the position at the end of the stream. It must be
-                            // rewound, or FromStream would see no data.
-                            ms.Position = 0;
-                            img = Image.FromStream(ms);
+                            // GDI+ reads from the stream for as long as the image lives, so the
+                            // image gets a stream of its own that is not disposed here.
+                            img = Image.FromStream(new MemoryStream(bytes));
                         }
                     }
                 }

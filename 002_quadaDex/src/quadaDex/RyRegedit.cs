@@ -464,10 +464,10 @@ namespace quadaDex
             try
             {
                 // Removes only this program's verb; the extension and ProgID keys stay in place.
-                RegistryKey sTory = sLRoot.OpenSubKey(ExtName + "\\shell", true);
+                using RegistryKey sTory = sLRoot.OpenSubKey(ExtName + "\\shell", true);
                 if (sTory != null)
                 {
-                    // Throws when sName is missing, and the catch then skips Close on sTory.
+                    // Throws when sName is missing; the using still closes sTory.
                     sTory.DeleteSubKeyTree(sName);
                     sTory.Close();
                 }

@@ -73,7 +73,8 @@ namespace quadaDex
             // cbSize must be set before the call, or GetLastInputInfo fails.
             vLastInputInfo.cbSize = Marshal.SizeOf(vLastInputInfo);
             if (!GetLastInputInfo(ref vLastInputInfo)) return 0;
-            else return (Environment.TickCount - (long)vLastInputInfo.dwTime);
+            // Both counts wrap after about 49.7 days; taken as unsigned, their difference stays right.
+            else return unchecked((uint)Environment.TickCount - vLastInputInfo.dwTime);
         }
 
 
@@ -112,7 +113,12 @@ namespace quadaDex
             }
             // A null window handle gives a screen graphics object, so the ramp applies to the
             // primary display.
-            result = SetDeviceGammaRamp(Graphics.FromHwnd(IntPtr.Zero).GetHdc(), ref ramp);
+            using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+            {
+                IntPtr hdc = g.GetHdc();
+                result = SetDeviceGammaRamp(hdc, ref ramp);
+                g.ReleaseHdc(hdc);
+            }
 
             return result;
         }

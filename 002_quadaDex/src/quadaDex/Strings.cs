@@ -343,9 +343,8 @@ namespace quadaDex
                 switch (m.Value)
                 {
                     case "?":
-                        // "?" maps to ".?", so it matches zero or one character; "?.bat" also
-                        // matches ".bat".
-                        return ".?";
+                        // "?" stands for exactly one character; "?.bat" does not match ".bat".
+                        return ".";
                     case "*":
                         return ".*";
                     default:

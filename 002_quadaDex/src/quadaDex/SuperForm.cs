@@ -35,6 +35,8 @@ namespace quadaDex
         HTBOTTOMRIGHT = 17;
         [DllImport("User32.dll", EntryPoint = "SetWindowLong", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern IntPtr SetWindowLong(IntPtr hWnd, int nIndex, WndProcDelegate wndProcDelegate);
+        [DllImport("User32.dll", EntryPoint = "SetWindowLongPtr", CharSet = CharSet.Auto, SetLastError = true)]
+        private static extern IntPtr SetWindowLongPtr(IntPtr hWnd, int nIndex, WndProcDelegate wndProcDelegate);
         private IntPtr handle = IntPtr.Zero;//窗体句柄
 
         private readonly IntPtr oldWndFunc;//老的回调函数地址
@@ -55,13 +57,14 @@ namespace quadaDex
             //拦截修改窗体消息到 wndProcDelegate函数
             wndProcDelegate = new WndProcDelegate(WndProc);
             // Index -4 is GWL_WNDPROC. The previous procedure returned here is needed to forward
-            // every message and to put it back later.
-            oldWndFunc = SetWindowLong(handle, -4, wndProcDelegate);
+            // every message and to put it back later; a 64-bit process needs the Ptr form.
+            oldWndFunc = IntPtr.Size == 8 ? SetWindowLongPtr(handle, -4, wndProcDelegate) : SetWindowLong(handle, -4, wndProcDelegate);
         }
         ~SuperForm()
         {
             //窗体销毁
-            User32.SetWindowLong(handle, -4, oldWndFunc);
+            if (IntPtr.Size == 8) User32.SetWindowLongPtr(handle, -4, oldWndFunc);
+            else User32.SetWindowLong(handle, -4, oldWndFunc);
         }
 
         /// <summary>
@@ -142,8 +145,8 @@ namespace quadaDex
                         return; 
                     }
                     // LParam holds screen coordinates, x in the low 16 bits and y in the high 16
-                    // bits. 0x00C80064 gives (100,200).
-                    Point vPoint = new Point((int)m.LParam & 0xFFFF, (int)m.LParam >> 16 & 0xFFFF);
+                    // bits, each signed. 0x00C80064 gives (100,200), 0x00C8FF9C gives (-100,200).
+                    Point vPoint = new Point((short)(m.LParam.ToInt64() & 0xFFFF), (short)(m.LParam.ToInt64() >> 16 & 0xFFFF));
                     // The border tests below compare against ClientSize, so the point must be in
                     // client coordinates.
                     vPoint = form.PointToClient(vPoint);
@@ -180,6 +183,11 @@ namespace quadaDex
                         m.Msg = 0x00A1;//鼠标点中标题拦使其认为是点中非用户区，这样就可以执行“拖动”操作了。
                         m.LParam = IntPtr.Zero;
                         m.WParam = new IntPtr(2);
+                        // The click itself was handled above and took the mouse capture: the capture
+                        // is let go and the rewritten message goes to the original procedure, which
+                        // starts the drag.
+                        User32.ReleaseCapture();
+                        m.Result = User32.CallWindowProc(oldWndFunc, m.HWnd, m.Msg, m.WParam, m.LParam);
                     }
                     break;
             }

@@ -44,7 +44,9 @@ namespace quadaDex
             {
                 if (_lcts == null)
                 {
-                    _lcts = new LimitedConcurrencyLevelTaskScheduler(5);
+                    // Two first reads at once make one scheduler each, but only the first stored
+                    // is kept and shared.
+                    Interlocked.CompareExchange(ref _lcts, new LimitedConcurrencyLevelTaskScheduler(5), null);
                     
                 }
                 return _lcts;

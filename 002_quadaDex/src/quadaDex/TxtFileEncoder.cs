@@ -1,5 +1,6 @@
 using System.Text;
 using System.IO;
+using System.Linq;
 
 namespace quadaDex
 {
@@ -137,7 +138,7 @@ namespace quadaDex
 		/// <param name="fs">文件流</param>
 		public static System.Text.Encoding GetEncoding(System.IO.Stream fs)
 		{
-			// These arrays are not used; the tests below repeat their bytes inline.
+			// These arrays are not used; the tests below check the byte order marks inline.
 			byte[] Unicode = new byte[] { 0xFF, 0xFE, 0x41 };
 			byte[] UnicodeBIG = new byte[] { 0xFE, 0xFF, 0x00 };
 			byte[] UTF8 = new byte[] { 0xEF, 0xBB, 0xBF };//带BOM 
@@ -146,17 +147,17 @@ namespace quadaDex
 
 			System.IO.BinaryReader r = new System.IO.BinaryReader(fs, System.Text.Encoding.Default);
 			byte[] ss = r.ReadBytes(4);
-			// ReadBytes(4) returns fewer bytes on a short stream, so a stream shorter than three
-			// bytes throws IndexOutOfRange here.
-			if (ss[0] == 0xFE && ss[1] == 0xFF && ss[2] == 0x00)
+			// ReadBytes(4) returns fewer bytes on a short stream, so each test checks the length
+			// first. A UTF-16 byte order mark is told by its two bytes alone, whatever follows.
+			if (ss.Length >= 2 && ss[0] == 0xFE && ss[1] == 0xFF)
 			{
 				reVal = System.Text.Encoding.BigEndianUnicode;
 			}
-			else if (ss[0] == 0xFF && ss[1] == 0xFE && ss[2] == 0x41)
+			else if (ss.Length >= 2 && ss[0] == 0xFF && ss[1] == 0xFE)
 			{
 				reVal = System.Text.Encoding.Unicode;
 			}
-			else if (ss[0] == 0xEF && ss[1] == 0xBB && ss[2] == 0xBF)
+			else if (ss.Length >= 3 && ss[0] == 0xEF && ss[1] == 0xBB && ss[2] == 0xBF)
 			{
 				reVal = System.Text.Encoding.UTF8;
 			}
@@ -164,9 +165,9 @@ namespace quadaDex
 			{
 				int i;
 				// Lengths above int.MaxValue fail to parse and leave i at 0, so nothing more is
-				// read. The four bytes already consumed are not included in the scan.
+				// read. The bytes already read stay at the front of the scan.
 				int.TryParse(fs.Length.ToString(), out i);
-				ss = r.ReadBytes(i);
+				ss = ss.Concat(r.ReadBytes(i)).ToArray();
 
 				if (GetBytesEncoding(ss) == System.Text.Encoding.UTF8)
 					reVal = System.Text.Encoding.UTF8;
@@ -250,9 +251,9 @@ namespace quadaDex
 						return false;
 				}
 			}
-			// extra is never negative, so this is always true. A sequence cut off at the end of
-			// the input still counts as UTF-8, and so does pure ASCII or empty input.
-			return (extra >= 0);
+			// A sequence cut off at the end of the input is not UTF-8; pure ASCII or empty input
+			// is.
+			return (extra == 0);
 		}
 		#endregion
 	}

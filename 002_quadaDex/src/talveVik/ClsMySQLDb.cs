@@ -88,8 +88,8 @@ namespace talveVik
         {
             try
             {
-                // A new connection object is made on every call, replacing any earlier one without
-                // closing it.
+                // A new connection object is made on every call; any earlier one is closed first.
+                CloseDb();
                 SQL_cn = new MySqlConnection();
                 SQL_cn.ConnectionString = fv_ConnStr;
                 SQL_cn.Open();
@@ -177,9 +177,7 @@ namespace talveVik
             }
             catch (Exception e)
             {
-                // This error id is spelled differently from the "errorconn" used by the other
-                // methods, so any handler matching on the id must allow for both.
-                OnError?.Invoke(this, e.Message, "errrorconn");
+                OnError?.Invoke(this, e.Message, "errorconn");
                 return -1;
             }
         }
@@ -202,7 +200,7 @@ namespace talveVik
                     cmd.Parameters.AddRange(commandParameters);
                 }
 
-                MySqlDataReader dr = cmd.ExecuteReader();
+                using MySqlDataReader dr = cmd.ExecuteReader();
                 string[] arrVal = null;
                 // Only the first row is read; the loop exits at once with break.
                 while (dr.Read())
@@ -244,7 +242,7 @@ namespace talveVik
                     cmd.Parameters.AddRange(commandParameters);
                 }
 
-                MySqlDataReader dr = cmd.ExecuteReader();
+                using MySqlDataReader dr = cmd.ExecuteReader();
                 string[] arrVal = null;
                 while (dr.Read())
                 {
@@ -291,7 +289,7 @@ namespace talveVik
                 cmd.Parameters.Clear();
                 cmd.CommandText = SQLText;
 
-                MySqlDataReader dr = cmd.ExecuteReader();
+                using MySqlDataReader dr = cmd.ExecuteReader();
                 string[] arrVal = null;
                 while (dr.Read())
                 {
@@ -325,7 +323,7 @@ namespace talveVik
                 MySqlCommand cmd = SQL_cn.CreateCommand();
                 cmd.Parameters.Clear();
                 cmd.CommandText = SQLText;
-                MySqlDataReader dr = cmd.ExecuteReader();
+                using MySqlDataReader dr = cmd.ExecuteReader();
                 string[] arrVal = null;
                 while (dr.Read())
                 {
@@ -399,7 +397,7 @@ namespace talveVik
                 // is set on the next line.
                 cmd.Parameters.AddWithValue("@tvalue", DbType.String);
                 cmd.Parameters["@tvalue"].Value = value;
-                MySqlDataReader dr = cmd.ExecuteReader();
+                using MySqlDataReader dr = cmd.ExecuteReader();
                 bool val = false;
                 while (dr.Read())
                 {
@@ -420,9 +418,8 @@ namespace talveVik
                             val = true;
                         }
                     }
-                    // Only the first matching row is checked, so a second match with a different
-                    // id is not looked at.
-                    break;
+                    // The first row found with another id is a duplicate, and ends the search.
+                    if (val) break;
                 }
                 dr.Close();
                 cmd.Dispose();
@@ -451,7 +448,7 @@ namespace talveVik
                 {
                     cmd.Parameters.AddRange(commandParameters);
                 }
-                MySqlDataReader dr = cmd.ExecuteReader();
+                using MySqlDataReader dr = cmd.ExecuteReader();
                 int val = 0;
                 while (dr.Read())
                 {
@@ -483,7 +480,7 @@ namespace talveVik
                 cmd.Parameters.Clear();
                 cmd.CommandText = SQLText;
 
-                MySqlDataReader dr = cmd.ExecuteReader();
+                using MySqlDataReader dr = cmd.ExecuteReader();
                 int val = 0;
                 while (dr.Read())
                 {

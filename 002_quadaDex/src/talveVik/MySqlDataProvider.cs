@@ -239,7 +239,7 @@ namespace talveVik
         {
             try
             {
-                MySqlCommand myCommand = myDb.SQL_cn.CreateCommand();
+                using MySqlCommand myCommand = myDb.SQL_cn.CreateCommand();
 
                 myCommand.Parameters.Clear();
                 // The timeout is 300 seconds; the SQL Server provider keeps the default.
@@ -256,12 +256,11 @@ namespace talveVik
                 }
                 myCommand.CommandText = sql;
                                 
-                MySqlDataAdapter _adapter = new MySqlDataAdapter(myCommand);
+                // The adapter and the command are disposed also when Fill throws.
+                using MySqlDataAdapter _adapter = new MySqlDataAdapter(myCommand);
                 DataSet ds = new DataSet();
                 _adapter.Fill(ds);
-                _adapter.Dispose();
                 myCommand.Parameters.Clear();
-                myCommand.Dispose();
 
                 return ds;
             }
@@ -327,7 +326,7 @@ namespace talveVik
         {
             try
             {
-                MySqlCommand myCommand = myDb.SQL_cn.CreateCommand();
+                using MySqlCommand myCommand = myDb.SQL_cn.CreateCommand();
 
                 myCommand.Parameters.Clear();
                 myCommand.CommandTimeout = 300;
@@ -335,7 +334,6 @@ namespace talveVik
                 myCommand.CommandText = sql;
                 int rec = myCommand.ExecuteNonQuery();
                 myCommand.Parameters.Clear();
-                myCommand.Dispose();
                 return rec;
             }
             catch (Exception exec)

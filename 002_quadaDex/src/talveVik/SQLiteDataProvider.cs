@@ -48,9 +48,9 @@ namespace talveVik
         /// <returns>成功返回1 否则返回小于0</returns>
         public int ConnDb(string sql)
         {
-            // Only the first '|' separates the path from the password; any further pieces are
-            // ignored, so a password containing '|' gets cut short.
-            string[] ar = sql.Split('|');
+            // Only the first '|' separates the path from the password, so the password may itself
+            // contain '|'.
+            string[] ar = sql.Split(new char[] { '|' }, 2);
 
             if (ar.Length==1)
             {
@@ -194,20 +194,17 @@ namespace talveVik
         /// </summary>
         public DataSet ReadData(string sql, object[] Parameter) {
             try {
-                SQLiteCommand m_cmd = myDb.SQLite_cn.CreateCommand();
+                using SQLiteCommand m_cmd = myDb.SQLite_cn.CreateCommand();
                 //加入参数，实现参数化查询。
                 m_cmd.Parameters.Clear();
                 // A null array adds no parameters; the items must be SQLiteParameter objects, or
                 // AddRange fails and ends up in the catch.
                 if (Parameter != null) m_cmd.Parameters.AddRange(Parameter);
                 m_cmd.CommandText = sql;
-                SQLiteDataAdapter Da = new SQLiteDataAdapter(m_cmd);
+                // The adapter and the command are disposed also when Fill throws.
+                using SQLiteDataAdapter Da = new SQLiteDataAdapter(m_cmd);
                 DataSet Ds = new DataSet();
                 Da.Fill(Ds);
-                // Disposal is skipped if Fill throws; the command is then left to the garbage
-                // collector.
-                Da.Dispose();
-                m_cmd.Dispose();
                 return Ds;
             }
             catch(Exception ex) {
@@ -249,7 +246,7 @@ namespace talveVik
         {
             try
             {
-                SQLiteCommand m_cmd = myDb.SQLite_cn.CreateCommand();
+                using SQLiteCommand m_cmd = myDb.SQLite_cn.CreateCommand();
                 //加入参数，实现参数化查询。
 
                 m_cmd.Parameters.Clear();
@@ -258,7 +255,6 @@ namespace talveVik
                 // The number of rows affected; -1 is kept only for exceptions, so 0 means success
                 // with no rows matched.
                 int result = m_cmd.ExecuteNonQuery();
-                m_cmd.Dispose();
                 return result;
             }
             catch (Exception ex)
@@ -342,14 +338,14 @@ namespace talveVik
         /// 创建数据表
         /// </summary>
         /// <param name="mySQL">表名及字段，字段类型由值的类型决定</param>
-        /// <returns>创建了表或补充了字段时返回1，否则返回0</returns>
+        /// <returns>创建了表或补充了字段时返回1，失败时返回-1，否则返回0</returns>
         public int CreateDb(RyQuickSQL mySQL)
         {
             //判断是否存在数据表。
             bool exist;
             // This query runs outside any try; on a closed connection or other failure the
-            // exception reaches the caller.
-            SQLiteCommand m_cmd = myDb.SQLite_cn.CreateCommand();
+            // exception reaches the caller, and the using disposes the command.
+            using SQLiteCommand m_cmd = myDb.SQLite_cn.CreateCommand();
             m_cmd.Parameters.Clear();
             // Only the existence check binds the name; the ALTER and CREATE statements below
             // concatenate TableName straight into the SQL.
@@ -363,31 +359,30 @@ namespace talveVik
             {
                 exist = true;
             }
-            m_cmd.Dispose();
             if (exist)
             {
                 //如果存在，判断字段是否完全
                 DataSet ds = ReadData("select * from " + mySQL.TableName + " limit 1");
 
                 bool isRe = false;
+                bool isFailed = false;
                 for (int i = 0; i < mySQL.List.Count; i++) {
                     SQLIitem item = mySQL.List[i];
-                    // The lookup uses the raw Field, so a name written as "[x]" does not match
-                    // column "x" and an ALTER is attempted anyway.
-                    if (ds.Tables[0].Columns.Contains(item.Field)) {
+                    // The lookup drops the brackets, so a name written as "[x]" matches column "x".
+                    if (ds.Tables[0].Columns.Contains(item.Field.TrimStart(new char[] { '[' }).TrimEnd(new char[] { ']' }))) {
                         continue;
                     }
                     isRe = true;
                     string fieldsql = "";
-                    // The SQL type depends on the runtime type of the sample value; any other type
-                    // (e.g. decimal, bool) leaves fieldsql empty.
+                    // The SQL type depends on the runtime type of the sample value (bool is stored as
+                    // an integer, decimal as a float); any other type leaves fieldsql empty.
                     if (item.value is string) {
                         fieldsql = "[" + item.Field.TrimStart(new char[] { '[' }).TrimEnd(new char[] { ']' }) + "] TEXT COLLATE NOCASE";
                     }
-                    else if (item.value is Int32 || item.value is Int64) {
+                    else if (item.value is Int32 || item.value is Int64 || item.value is bool) {
                         fieldsql = "[" + item.Field.TrimStart(new char[] { '[' }).TrimEnd(new char[] { ']' }) + "] INTEGER DEFAULT 0";
                     }
-                    else if (item.value is Double || item.value is float) {
+                    else if (item.value is Double || item.value is float || item.value is decimal) {
                         fieldsql = "[" + item.Field.TrimStart(new char[] { '[' }).TrimEnd(new char[] { ']' }) + "] FLOAT DEFAULT 0";
                     }
                     else if (item.value is DateTime) {
@@ -400,13 +395,13 @@ namespace talveVik
                     try {
                         object[] Parameter = null;
                         // ExecuteNonQuery catches its own errors and returns -1, so this catch
-                        // never runs and a failed ALTER still counts toward the return of 1.
-                        ExecuteNonQuery("ALTER TABLE " + mySQL.TableName + " ADD COLUMN " + fieldsql, Parameter);
+                        // never runs; a failed ALTER makes the call return -1.
+                        if (ExecuteNonQuery("ALTER TABLE " + mySQL.TableName + " ADD COLUMN " + fieldsql, Parameter) < 0) { isFailed = true; }
                     }
                     catch (Exception) { 
                     }
                 }
-                    return isRe ? 1 : 0;
+                    return isFailed ? -1 : isRe ? 1 : 0;
             }
             else
             {
@@ -419,10 +414,10 @@ namespace talveVik
                     if (item.value is string) { 
                         sql += "[" + item.Field.TrimStart(new char[] { '[' }).TrimEnd(new char[] { ']' }) + "] TEXT COLLATE NOCASE,";
                     }
-                    else if (item.value is Int32 || item.value is Int64) { 
+                    else if (item.value is Int32 || item.value is Int64 || item.value is bool) { 
                         sql += "[" + item.Field.TrimStart(new char[] { '[' }).TrimEnd(new char[] { ']' }) + "] INTEGER DEFAULT 0,";
                     }
-                    else if (item.value is Double || item.value is float) { 
+                    else if (item.value is Double || item.value is float || item.value is decimal) { 
                         sql += "[" + item.Field.TrimStart(new char[] { '[' }).TrimEnd(new char[] { ']' }) + "] FLOAT DEFAULT 0,";
                     }
                     else if (item.value is DateTime) {
@@ -434,8 +429,8 @@ namespace talveVik
                 }
 
                 // Removes the final comma; if no field had a supported type, only the ID column is
-                // created. The result is ignored, so 1 is returned even when CREATE fails.
-                ExecuteNonQuery(sql.Substring(0, sql.Length - 1) + ")");
+                // created. A failed CREATE returns -1.
+                if (ExecuteNonQuery(sql.Substring(0, sql.Length - 1) + ")") < 0) { return -1; }
 
                 return 1;
             }

@@ -233,7 +233,7 @@ namespace talveVik
         {
             try
             {
-                SqlCommand myCommand = myDb.SQL_cn.CreateCommand();
+                using SqlCommand myCommand = myDb.SQL_cn.CreateCommand();
                 myCommand.Transaction = tr;
 
                 myCommand.Parameters.Clear();
@@ -242,12 +242,11 @@ namespace talveVik
                 if (Parameter != null) myCommand.Parameters.AddRange(Parameter);
                 myCommand.CommandText = sql;
                                 
-                SqlDataAdapter _adapter = new SqlDataAdapter(myCommand);
+                // The adapter and the command are disposed also when Fill throws.
+                using SqlDataAdapter _adapter = new SqlDataAdapter(myCommand);
                 DataSet ds = new DataSet();
                 _adapter.Fill(ds);
-                _adapter.Dispose();
                 myCommand.Parameters.Clear();
-                myCommand.Dispose();
 
                 return ds;
             }
@@ -314,7 +313,7 @@ namespace talveVik
         {
             try
             {
-                SqlCommand myCommand = myDb.SQL_cn.CreateCommand();
+                using SqlCommand myCommand = myDb.SQL_cn.CreateCommand();
                 myCommand.Transaction = tr;
 
                 myCommand.Parameters.Clear();
@@ -322,7 +321,6 @@ namespace talveVik
                 myCommand.CommandText = sql;
                 int rec = myCommand.ExecuteNonQuery();
                 myCommand.Parameters.Clear();
-                myCommand.Dispose();
                 return rec;
             }
             catch (Exception exec)
