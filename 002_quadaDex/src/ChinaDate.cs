@@ -573,12 +573,10 @@ public static class ChinaDate
         // 十二生肖
         const string cShengXiao = "鼠牛虎兔龙蛇马羊猴鸡狗猪";
 
-        string tmp;
-        int gan = LunarYear;
         // Stem index from the lunar year, in 1..10 with 0 turned into 10. 2024 gives 2021 % 10 =
         // 1, 甲.
-        int zhi = (LunarYear - 3) % 10;
-        if (zhi == 0) { zhi = 10; }
+        int gan = (LunarYear - 3) % 10;
+        if (gan == 0) { gan = 10; }
 
         int sx;
         // Animal and branch index from the lunar year as well, in 1..12. 2024 gives 2021 % 12 = 5,
@@ -587,8 +585,7 @@ public static class ChinaDate
         if (sx == 0) { sx = 12; }
 
         // Produces the shape "[龙]甲辰年": animal, then stem, then branch.
-        tmp = string.Format("[{0}]{1}{2}年", cShengXiao[sx - 1], cgan[zhi - 1], czhi[sx - 1]);
-        return tmp;
+        return string.Format("[{0}]{1}{2}年", cShengXiao[sx - 1], cgan[gan - 1], czhi[sx - 1]);
     }
 
     /// <summary>
@@ -757,7 +754,6 @@ public static class ChinaDate
         TCalendarType ct = GetCalendarType(AYear, AMonth, ADay);
         if (ct == TCalendarType.ctGregorian)
         {
-            int tmp = (AYear - 1) * 365 + (AYear - 1) / 4 - (AYear - 1) / 100 + (AYear - 1) / 400;
             // Gregorian leap rules. 1582-10-15 gives 577065 + 395 - 15 + 3 + 288 = 577736.
             return (AYear - 1) * 365 + (AYear - 1) / 4 - (AYear - 1) / 100 + (AYear - 1) / 400 + GetDayFromYearBegin(AYear, AMonth, ADay);
         }
@@ -1881,7 +1877,6 @@ public static class ChinaDate
             double tmp = GetJieQiDayTimeFromYear(year, i, true);
             // The month and day split uses the month lengths of the year asked for.
             double tmpb = AntiDayDifference(year, Math.Floor(tmp));                   // 获得月日
-            double Month = Math.Floor(tmpb / 100.0);
             int TheHour = (int)Math.Floor(GetTail(tmp) * 24);                         // 求得时
             int TheMinute = (int)Math.Floor((GetTail(tmp) * 24 - TheHour) * 60);      // 求得分  
             // The month comes from the index, not from tmpb; only the day is taken from the split.
@@ -1937,7 +1932,7 @@ public static class ChinaDate
         double tmp = solarDateTime.Hour < 23 ? GetEquStandardDays(solarDateTime.Year, solarDateTime.Month, solarDateTime.Day) : GetEquStandardDays(solarDateTime.Year, solarDateTime.Month, solarDateTime.Day) + 1;
         // The result is in 0..59. 0 stands for the 60th day and maps to 癸亥 in both GetDayTGDZ and
         // ToStringWithSexagenary.
-        return (int)Math.Round((double)GetRemain((int)tmp + 15, 60));
+        return (int)Math.Round(GetRemain((int)tmp + 15, 60));
     }
 
     /// <summary>
