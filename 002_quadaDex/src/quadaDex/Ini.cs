@@ -97,7 +97,7 @@ public class Ini
         // A truncated name list is not detected here, unlike in GetAllKeysAndValue: only a count
         // of zero yields an empty array.
         if (bytesReturned != 0) {
-            string returnedString = Marshal.PtrToStringAuto(ptrReturnedString, (int)bytesReturned).ToString();
+            string returnedString = Marshal.PtrToStringAuto(ptrReturnedString, (int)bytesReturned);
             result = returnedString.Split(new char[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
         }
         Marshal.FreeCoTaskMem(ptrReturnedString);

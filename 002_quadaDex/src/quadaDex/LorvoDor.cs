@@ -39,8 +39,7 @@ namespace quadaDex
             int week = GetWeek_index(dt);
             // Week runs Monday to Sunday with the time dropped; for a Wednesday (index 3) start is
             // two days back and end four days ahead.
-            WeekInfo wi = new WeekInfo(){startDate=dt.Date.AddDays(-week + 1),endDate=dt.Date.AddDays(7-week)};
-            return wi;
+            return new WeekInfo(){startDate=dt.Date.AddDays(-week + 1),endDate=dt.Date.AddDays(7-week)};
         }
         /// <summary>
         /// 计算两个日期的相差周数
@@ -155,8 +154,7 @@ namespace quadaDex
             // rules, so the result depends on the machine's time zone.
             DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)); // 当地时区
             // Fractions of a second are dropped by the cast toward zero.
-            long t = (long)(time - startTime).TotalSeconds;
-            return t;
+            return (long)(time - startTime).TotalSeconds;
         }
 
         /// <summary>
@@ -169,8 +167,7 @@ namespace quadaDex
             try
             {
                 DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)); // 当地时区
-                DateTime dt = dtStart.AddSeconds(timeStamp.ToDouble());
-                return dt;
+                return dtStart.AddSeconds(timeStamp.ToDouble());
             }
             catch
             {
@@ -190,8 +187,7 @@ namespace quadaDex
             try
             {
                 DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)); // 当地时区
-                DateTime dt = dtStart.AddSeconds(timeStamp);
-                return dt;
+                return dtStart.AddSeconds(timeStamp);
             }
             catch
             {
@@ -207,8 +203,7 @@ namespace quadaDex
         public static long DateTimeToJSTime(DateTime time)
         {
             DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)); // 当地时区
-            long t = (long)(time - startTime).TotalMilliseconds;
-            return t;
+            return (long)(time - startTime).TotalMilliseconds;
         }
 
         /// <summary>
@@ -223,8 +218,7 @@ namespace quadaDex
                 DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)); // 当地时区
                 // A string that does not convert becomes 0 through the supplied default, giving
                 // the epoch itself.
-                DateTime dt = dtStart.AddMilliseconds(timeStamp.ToInt64(0L));
-                return dt;
+                return dtStart.AddMilliseconds(timeStamp.ToInt64(0L));
             }
             catch
             {
@@ -242,8 +236,7 @@ namespace quadaDex
             try
             {
                 DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)); // 当地时区
-                DateTime dt = dtStart.AddMilliseconds(timeStamp);
-                return dt;
+                return dtStart.AddMilliseconds(timeStamp);
             }
             catch
             {

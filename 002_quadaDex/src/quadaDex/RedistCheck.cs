@@ -53,8 +53,7 @@ namespace quadaDex
         private static extern INSTALLSTATE MsiQueryProductState(string product);
         private static INSTALLSTATE GetProcuct(string product)
         {
-            INSTALLSTATE msiState = MsiQueryProductState(product);
-            return msiState;
+            return MsiQueryProductState(product);
         }
         /// <summary>
         /// 亲测执行效率不高,大约3秒到5秒的样子。
@@ -248,10 +247,10 @@ namespace quadaDex
                 if (File.Exists(path))
                 {
                     string verstr_x86 = RySoft.GetVersionStr(path);
-                    double verstr_x86_ver;
-                    double verstr_x86_reber;
-                    RySoft.GetVerByVerStr(verstr_x86, out verstr_x86_ver, out verstr_x86_reber);
-                    if (RySoft.CompareVer(min_softver ,min_rever, verstr_x86_ver, verstr_x86_reber) >= 0)
+                    double vers_x86;
+                    double verr_x86;
+                    RySoft.GetVerByVerStr(verstr_x86, out vers_x86, out verr_x86);
+                    if (RySoft.CompareVer(min_softver ,min_rever, vers_x86, verr_x86) >= 0)
                     {
                         return true;
                     }

@@ -57,7 +57,7 @@ namespace quadaDex
         {
             // -1 and -2 and the flags match the HWND_TOPMOST, HWND_NOTOPMOST, SWP_NOACTIVATE,
             // SWP_NOMOVE and SWP_NOSIZE constants, so only z-order changes and focus is not taken.
-            WinAPI.User32.SetWindowPos(iHWND, TopMost ? -1 : -2, 0, 0, 0, 0, 0x0010 | 0x0002 | 0x0001);
+            WinAPI.User32.SetWindowPos(iHWND, TopMost ? HWND_TOPMOST : HWND_NOTOPMOST, 0, 0, 0, 0, SWP_NOACTIVATE | SWP_NOMOVE | SWP_NOSIZE);
         }
 
         public static void ShowNoActiveWindow(Form frm)
@@ -71,14 +71,14 @@ namespace quadaDex
             // Titles longer than 199 characters are cut off to fit the 200-character buffer.
             System.Text.StringBuilder sb = new System.Text.StringBuilder(200);
             // ToInt32 throws on a 64-bit process when the handle value does not fit in 32 bits.
-            int l = WinAPI.User32.GetWindowText(Handle.ToInt32(), sb, 200);
+            WinAPI.User32.GetWindowText(Handle.ToInt32(), sb, 200);
             return sb.ToString();
         }
 
         public static string GetWinClass(System.IntPtr Handle)
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder(200);
-            int l = WinAPI.User32.GetClassName(Handle.ToInt32(), sb, 200);
+            WinAPI.User32.GetClassName(Handle.ToInt32(), sb, 200);
             return sb.ToString();
         }
 

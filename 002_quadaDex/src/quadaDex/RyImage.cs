@@ -50,7 +50,6 @@ namespace quadaDex
         /// </summary>
         private static ImageCodecInfo GetEncoderInfo(Pram.ImageType type)
         {
-            ImageCodecInfo result;
             string MIME = "image/jpeg";
             switch (type)
             {
@@ -70,8 +69,7 @@ namespace quadaDex
                     MIME = "image/png";
                     break;
             }
-            result = GetEncoderInfo(MIME);
-            return result;
+            return GetEncoderInfo(MIME);
         }
      
         /// <summary>
@@ -83,7 +81,7 @@ namespace quadaDex
         {
             FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(fs);
-            string bx = "";
+            string signature = "";
             FileExtension fileExtension;
             try
             {
@@ -91,14 +89,14 @@ namespace quadaDex
                 // A file shorter than two bytes throws here, and the outer catch turns that into
                 // VALIDFILE.
                 buffer = br.ReadByte();
-                bx = bx + buffer.ToString();
+                signature = signature + buffer.ToString();
                 buffer = br.ReadByte();
-                bx = bx + buffer.ToString();
+                signature = signature + buffer.ToString();
                 try
                 {
                     // If the string is not a FileExtension name or number, Enum.Parse throws and
                     // the result falls back to VALIDFILE.
-                    fileExtension = (FileExtension)Enum.Parse(typeof(FileExtension), bx);
+                    fileExtension = (FileExtension)Enum.Parse(typeof(FileExtension), signature);
                 }
                 catch
                 {
@@ -124,7 +122,7 @@ namespace quadaDex
         /// </summary>
         public static FileExtension CheckImgFile(byte[] bytes)
         {
-            string bx = "";
+            string signature = "";
             FileExtension fileExtension;
 
             try
@@ -138,12 +136,12 @@ namespace quadaDex
                     {
                         Byte buffer;
                         buffer = bytes[0];
-                        bx = bx + buffer.ToString();
+                        signature = signature + buffer.ToString();
                         buffer = bytes[1];
-                        bx = bx + buffer.ToString();
+                        signature = signature + buffer.ToString();
                         try
                         {
-                            fileExtension = (FileExtension)Enum.Parse(typeof(FileExtension), bx);
+                            fileExtension = (FileExtension)Enum.Parse(typeof(FileExtension), signature);
                         }
                         catch
                         {
@@ -181,9 +179,9 @@ namespace quadaDex
                         FileExtension fileEx = CheckImgFile(bytes);
                         if (fileEx == FileExtension.WebP)
                         {
-                            using (var dd = new WebP())
+                            using (var webP = new WebP())
                             {
-                                img = dd.Decode(bytes);
+                                img = webP.Decode(bytes);
                             }
                         }
                         else
@@ -218,9 +216,9 @@ namespace quadaDex
                     MemoryStream ms = new MemoryStream(bytes);
                     if (type == FileExtension.WebP)
                     {
-                        using (var dd = new WebP())
+                        using (var webP = new WebP())
                         {
-                            return dd.Decode(bytes);
+                            return webP.Decode(bytes);
                         }
                     }
                     else

@@ -128,9 +128,9 @@ namespace quadaDex
 
                 if (KeyLocal != null)
                 {
-                    object Reval2 = KeyLocal.GetValue(ValueName);
-                    if (Reval2 == null) { Reval = defValue; }
-                    else { Reval = Reval2.ToString(); }
+                    object regValue = KeyLocal.GetValue(ValueName);
+                    if (regValue == null) { Reval = defValue; }
+                    else { Reval = regValue.ToString(); }
                 }
                 else { Reval = defValue; }
                 // When Path is missing, this call throws on null and the catch still returns
@@ -464,12 +464,12 @@ namespace quadaDex
             try
             {
                 // Removes only this program's verb; the extension and ProgID keys stay in place.
-                using RegistryKey sTory = sLRoot.OpenSubKey(ExtName + "\\shell", true);
-                if (sTory != null)
+                using RegistryKey shellKey = sLRoot.OpenSubKey(ExtName + "\\shell", true);
+                if (shellKey != null)
                 {
-                    // Throws when sName is missing; the using still closes sTory.
-                    sTory.DeleteSubKeyTree(sName);
-                    sTory.Close();
+                    // Throws when sName is missing; the using still closes shellKey.
+                    shellKey.DeleteSubKeyTree(sName);
+                    shellKey.Close();
                 }
             }
             catch
@@ -489,10 +489,10 @@ namespace quadaDex
             {
                 // Checks only that the verb key exists, not that its command points at this
                 // program.
-                var sTory = sLRoot.OpenSubKey(ExtName + "\\shell\\" + sName);
-                if (sTory != null)
+                var verbKey = sLRoot.OpenSubKey(ExtName + "\\shell\\" + sName);
+                if (verbKey != null)
                 {
-                    sTory.Close();
+                    verbKey.Close();
                     Reval = true;
                 }
             }

@@ -227,8 +227,8 @@ namespace quadaDex
 			XmlNode xn = xmlDoc.SelectSingleNode("root");
 
 
-			XmlNode a = xmlDoc.SelectSingleNode("root//list[" + index.ToString() + "]");
-			return xn.InsertAfter(xmlNode, a);
+			XmlNode refChild = xmlDoc.SelectSingleNode("root//list[" + index.ToString() + "]");
+			return xn.InsertAfter(xmlNode, refChild);
 		}
 		/// <summary>
 		/// When the index matches nothing, the reference is null and InsertBefore appends the
@@ -239,8 +239,8 @@ namespace quadaDex
 			XmlNode xn = xmlDoc.SelectSingleNode("root");
 
 
-			XmlNode a = xmlDoc.SelectSingleNode("root//list[" + index.ToString() + "]");
-			return xn.InsertBefore(xmlNode, a);
+			XmlNode refChild = xmlDoc.SelectSingleNode("root//list[" + index.ToString() + "]");
+			return xn.InsertBefore(xmlNode, refChild);
 		}
 		public int GetSelectNodeCount(string AttrName, string sValue)
 		{
