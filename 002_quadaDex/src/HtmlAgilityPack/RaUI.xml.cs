@@ -133,8 +133,7 @@ namespace HtmlAgilityPack
             htmlDoc.LoadHtml(node.OuterHtml);
             // SelectNodes yields null when nothing matches, so callers must check for null as well
             // as an empty collection.
-            var list = htmlDoc.DocumentNode.SelectNodes(xpath);
-            return list;
+            return htmlDoc.DocumentNode.SelectNodes(xpath);
         }
     }
 }

@@ -40,8 +40,8 @@ namespace MyDb
         {
             // cData counts bytes in the default ANSI code page plus one for the terminator. For
             // example, "abc" gives 4.
-            byte[] sarr = System.Text.Encoding.Default.GetBytes(str);
-            int len = sarr.Length;
+            byte[] bytes = System.Text.Encoding.Default.GetBytes(str);
+            int len = bytes.Length;
             Struct.COPYDATASTRUCT cds;
             cds.dwData = from_handle;
             cds.lpData = str;

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Data;
 using System.Data.SQLite;
 
 namespace talveVik
@@ -56,7 +57,7 @@ namespace talveVik
         {
             try
             {
-                if (SQLite_cn != null && SQLite_cn.State != 0)
+                if (SQLite_cn != null && SQLite_cn.State != ConnectionState.Closed)
                 {
                     SQLite_cn.Close();
                 }

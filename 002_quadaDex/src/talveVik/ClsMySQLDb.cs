@@ -113,7 +113,7 @@ namespace talveVik
                 if (SQL_cn != null)
                 {
                     // State 0 is Closed, so only a connection that is not yet closed gets closed.
-                    if (SQL_cn.State != 0)
+                    if (SQL_cn.State != ConnectionState.Closed)
                     {
                         SQL_cn.Close();
                     }
@@ -269,8 +269,7 @@ namespace talveVik
             {
                 // On failure the default value is still returned in element [0], so callers cannot
                 // tell an error from an empty result without OnError.
-                string[] arrVal = null;
-                arrVal = new string[1];
+                string[] arrVal = new string[1];
                 arrVal[0] = DefFristValue;
                 OnError?.Invoke(this, e.Message, "errorconn");
                 return arrVal;
@@ -346,8 +345,7 @@ namespace talveVik
             catch (Exception e)
             {
                 OnError?.Invoke(this, e.Message, "errorconn");
-                string[] arrVal = null;
-                arrVal = new string[1];
+                string[] arrVal = new string[1];
                 arrVal[0] = DefFristValue;
                 return arrVal;
             }

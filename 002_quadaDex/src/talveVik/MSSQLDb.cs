@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Data;
 using System.Data.SqlClient;
 
 namespace talveVik
@@ -52,7 +53,7 @@ namespace talveVik
         {
             try
             {
-                if (SQL_cn != null && SQL_cn.State != 0)
+                if (SQL_cn != null && SQL_cn.State != ConnectionState.Closed)
                 {
                     SQL_cn.Close();
                 }

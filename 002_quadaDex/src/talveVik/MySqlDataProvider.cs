@@ -50,21 +50,21 @@ namespace talveVik
         /// <returns>连接成功返回1 否则返回-1</returns>
         public int ConnDb(string sql)
         {
-            string tstr = sql;
+            string connStr = sql;
             // IndexOfEx returning 0 counts as not found, so the option is added unless it appears
             // after the first character. It lets @names that are not parameters be used as MySQL
             // user variables instead of raising missing-parameter errors.
-            if (!(tstr.IndexOfEx("Allow User Variables") > 0))
+            if (!(connStr.IndexOfEx("Allow User Variables") > 0))
             {
                 // A separator is added so the new option does not run into the last existing
                 // value.
-                if (!tstr.EndsWith(";"))
+                if (!connStr.EndsWith(";"))
                 {
-                    tstr += ";";
+                    connStr += ";";
                 }
-                tstr += "Allow User Variables=True;";
+                connStr += "Allow User Variables=True;";
             }
-            myDb.fv_ConnStr = tstr;
+            myDb.fv_ConnStr = connStr;
             IsOpened = myDb.ConnDb();
             return IsOpened;
         }
@@ -192,19 +192,17 @@ namespace talveVik
             {
                 wheres = " where " + wheresql;
             }
-            string strf = "";
+            string orderby = "";
             if (orderSQL != "")
             {
                 // orderSQL must be a complete clause such as "order by id desc", because it is
                 // appended as is.
-                strf = " " + orderSQL;
+                orderby = " " + orderSQL;
             }
            // The caller replaces {recordnum} with the zero-based offset and {pagesize} with the
            // row count; page 3 of 10 is "limit 20,10". These placeholders differ from the SQL
            // Server ones.
-           string readsql = "select "+ field + " from " + tableName + wheres + strf + " limit {recordnum},{pagesize}";
-
-            return readsql;
+           return "select "+ field + " from " + tableName + wheres + orderby + " limit {recordnum},{pagesize}";
         }
         public string GetPageSQL2(string tableName, string wheresql, string orderSQL)
         {

@@ -81,13 +81,13 @@ namespace talveVik
             if (wheresql != "") {
                 wheres = " where " + wheresql;
             }
-            string smsg1 = "select count(*) from " + tableName + wheres;
+            string readsql = "select count(*) from " + tableName + wheres;
             // The SQL text is concatenated, so only the values added with AddParameter are bound,
             // by name.
             SQLiteParameter[] myp = (SQLiteParameter[]) GetParameter();
             // ss[0] must be a count string; if ExecuteSQL fails and gives back something else,
             // Convert.ToInt32 throws.
-            string[] ss = this.myDb.ExecuteSQL(smsg1,myp, "0");
+            string[] ss = this.myDb.ExecuteSQL(readsql,myp, "0");
             return Convert.ToInt32(ss[0]);
         }
 
@@ -109,16 +109,16 @@ namespace talveVik
         public object[] GetParameter() {
             SQLiteParameter[] sparr = new SQLiteParameter[this.list_param.Count];
             for (int i = 0; i < this.list_param.Count; i++) {
-                SQLIitem xs = (SQLIitem) this.list_param[i];
+                SQLIitem item = this.list_param[i];
                 // The name is normalised to "@name": a leading '@' or '[' and a trailing ']' are
                 // stripped first, so "[age]", "@age" and "age" all become "@age".
-                sparr[i] = new SQLiteParameter("@" + xs.Field.TrimStart(new char[1] {
+                sparr[i] = new SQLiteParameter("@" + item.Field.TrimStart(new char[1] {
                     '@'
                 }).TrimStart(new char[1] {
                     '['
                 }).TrimEnd(new char[1] {
                     ']'
-                }), xs.value);
+                }), item.value);
             }
             return sparr;
         }
@@ -128,26 +128,26 @@ namespace talveVik
             // added with the same name.
             SQLiteParameter[] sparr = new SQLiteParameter[mySQL.List.Count + mySQL.List_param.Count];
             for (int i = 0; i < mySQL.List.Count; i++) {
-                SQLIitem xs = (SQLIitem) mySQL.List[i];
-                sparr[i] = new SQLiteParameter("@" + xs.Field.TrimStart(new char[1] {
+                SQLIitem item = mySQL.List[i];
+                sparr[i] = new SQLiteParameter("@" + item.Field.TrimStart(new char[1] {
                     '@'
                 }).TrimStart(new char[1] {
                     '['
                 }).TrimEnd(new char[1] {
                     ']'
-                }), xs.value);
+                }), item.value);
             }
             // Indices continue after List, so List_param[i - List.Count] fills slots List.Count to
             // List.Count + List_param.Count - 1.
             for (int i = mySQL.List.Count; i < mySQL.List.Count + mySQL.List_param.Count; i++) {
-                SQLIitem xs = (SQLIitem) mySQL.List_param[i - mySQL.List.Count];
-                sparr[i] = new SQLiteParameter("@" + xs.Field.TrimStart(new char[1] {
+                SQLIitem item = mySQL.List_param[i - mySQL.List.Count];
+                sparr[i] = new SQLiteParameter("@" + item.Field.TrimStart(new char[1] {
                     '@'
                 }).TrimStart(new char[1] {
                     '['
                 }).TrimEnd(new char[1] {
                     ']'
-                }), xs.value);
+                }), item.value);
             }
             return sparr;
         }
@@ -254,8 +254,7 @@ namespace talveVik
                 m_cmd.CommandText = sql;
                 // The number of rows affected; -1 is kept only for exceptions, so 0 means success
                 // with no rows matched.
-                int result = m_cmd.ExecuteNonQuery();
-                return result;
+                return m_cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             {

@@ -76,10 +76,10 @@ namespace talveVik
             }
             // ROW_NUMBER requires an OVER ordering; counting does not depend on the order, so a
             // fixed order by id keeps the query valid, which assumes the table has an id column.
-            string strf = "(order by id)";
+            string orderby = "(order by id)";
             // The count wraps the same numbered subquery used for paging, so the where clause
             // behaves exactly as it does in GetPageSQL.
-            string readsql = "select count(*) from (select *,(ROW_NUMBER() OVER" + strf + ") as myrow from " + tableName + wheres + ") as t";
+            string readsql = "select count(*) from (select *,(ROW_NUMBER() OVER" + orderby + ") as myrow from " + tableName + wheres + ") as t";
            
             // Parameters added through AddParameter are bound here, so wheresql may use @names;
             // ExecuteSQL is given "0" as its default, so an empty result reads as zero.
@@ -187,16 +187,14 @@ namespace talveVik
             }
             // Without an order clause the rows are numbered by id; orderSQL must be a full "order
             // by ..." clause because it is placed inside OVER( ).
-            string strf = "(order by id)";
+            string orderby = "(order by id)";
             if (orderSQL != "")
             {
-                strf = "(" + orderSQL + ")";
+                orderby = "(" + orderSQL + ")";
             }
             // The caller must replace {recordnum1} and {pageendnum1}; BETWEEN is inclusive, so
             // rows 11 to 20 give the second page of ten.
-            string readsql = "select "+ field + " from (select *,(ROW_NUMBER() OVER" + strf + ")as myrow from " + tableName + wheres + ") as t where t.myrow between {recordnum1} and {pageendnum1}";
-
-            return readsql;
+            return "select "+ field + " from (select *,(ROW_NUMBER() OVER" + orderby + ")as myrow from " + tableName + wheres + ") as t where t.myrow between {recordnum1} and {pageendnum1}";
         }
         public string GetPageSQL2(string tableName, string wheresql, string orderSQL)
         {
