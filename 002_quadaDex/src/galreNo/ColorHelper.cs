@@ -43,11 +43,11 @@ namespace galreNo
             }
             else if (fMax == fG)
             {
-                fH = fH = 60.0f * (fB - fR) * 1.0f / (fMax - min) + 120.0f;
+                fH = 60.0f * (fB - fR) * 1.0f / (fMax - min) + 120.0f;
             }
             else if (fMax == fB)
             {
-                fH = fH = 60.0f * (fR - fG) * 1.0f / (fMax - min) + 240.0f;
+                fH = 60.0f * (fR - fG) * 1.0f / (fMax - min) + 240.0f;
             }
             // Black has fMax of zero, so saturation is forced to 0 instead of dividing by it.
             if (fMax == 0)
@@ -115,7 +115,7 @@ namespace galreNo
         /// </summary>
         public static ColorHSL RgbToHsl(ColorRGB rgb)
         {
-            float r, g, b;
+            float h, l, s;
             float fR = rgb.R * 1.0f / 255;
             float fG = rgb.G * 1.0f / 255;
             float fB = rgb.B * 1.0f / 255;
@@ -123,44 +123,44 @@ namespace galreNo
             float min = Math.Min(max, fB);
             max = Math.Max(fR, fG);
             float fMax = Math.Max(max, fB);
-            r = 0; g = 0; b = 0;
+            h = 0; l = 0; s = 0;
             if (fMax == min)
             {
-                r = 0;
+                h = 0;
             }
             else if (fMax == fR && fG > fB)
             {
-                r = 60.0f * (fG - fB) * 1.0f / (fMax - min) + 0.0f;
+                h = 60.0f * (fG - fB) * 1.0f / (fMax - min) + 0.0f;
             }
             else if (fMax == fR && fG < fB)
             {
-                r = 60.0f * (fG - fB) * 1.0f / (fMax - min) + 360.0f;
+                h = 60.0f * (fG - fB) * 1.0f / (fMax - min) + 360.0f;
             }
             else if (fMax == fG)
             {
-                r = r = 60.0f * (fB - fR) * 1.0f / (fMax - min) + 120.0f;
+                h = 60.0f * (fB - fR) * 1.0f / (fMax - min) + 120.0f;
             }
             else if (fMax == fB)
             {
-                r = r = 60.0f * (fR - fG) * 1.0f / (fMax - min) + 240.0f;
+                h = 60.0f * (fR - fG) * 1.0f / (fMax - min) + 240.0f;
             }
-            g = 0.5f * (fMax + min);
-            b = 0;
+            l = 0.5f * (fMax + min);
+            s = 0;
             // Black, grey and white end with saturation 0.
-            if (g == 0 || fMax == min)
+            if (l == 0 || fMax == min)
             {
-                b = 0;
+                s = 0;
             }
-            else if (0 < g && g <= 0.5)
+            else if (0 < l && l <= 0.5)
             {
-                b = (fMax - min) / (g * 2);
+                s = (fMax - min) / (l * 2);
             }
-            else if (g > 0.5)
+            else if (l > 0.5)
             {
-                b = (fMax - min) / (2 - 2 * g);
+                s = (fMax - min) / (2 - 2 * l);
             }
             // Returned in H, S, L order, with S and L truncated onto 0-255.
-            return new ColorHSL((int)r, (int)(b * 255), (int)(g * 255));
+            return new ColorHSL((int)h, (int)(s * 255), (int)(l * 255));
         }
 
         /// <summary>

@@ -80,10 +80,10 @@ namespace galreNo
                 {
                     // Splits text such as hsl(120,50%,50%) into the name before the parenthesis
                     // and the comma-separated values inside it.
-                    string str1 = color_text.GetStr("", "(");
-                    string str2 = color_text.GetStr("(", ")");
-                    string[] strs = str2.Split(',');
-                    switch (str1)
+                    string notation = color_text.GetStr("", "(");
+                    string argsText = color_text.GetStr("(", ")");
+                    string[] strs = argsText.Split(',');
+                    switch (notation)
                     {
                         case "rgb":
                             if (strs.Length == 3 && strs[0].IsInt() && strs[1].IsInt() && strs[2].IsInt())
@@ -105,16 +105,16 @@ namespace galreNo
                         case "hsl":
                             if (strs.Length == 3)
                             {
-                                string str11 = strs[1].Trim();
-                                string str12 = strs[2].Trim();
+                                string sText = strs[1].Trim();
+                                string lText = strs[2].Trim();
                                 // Values are scaled to 0-255 first; a percent sign then divides by
                                 // 100, so 50% gives 127.5 / 100, about 1.3, then 128.
-                                double d1 = (str11.TrimEnd('%').ToDouble() * 255).ToInt();
-                                if (str11.EndsWith("%")) d1 /= 100;
-                                double d2 = (str12.TrimEnd('%').ToDouble() * 255).ToInt();
-                                if (str12.EndsWith("%")) d2 /= 100;
+                                double s = (sText.TrimEnd('%').ToDouble() * 255).ToInt();
+                                if (sText.EndsWith("%")) s /= 100;
+                                double l = (lText.TrimEnd('%').ToDouble() * 255).ToInt();
+                                if (lText.EndsWith("%")) l /= 100;
                                 // A trailing degree sign on the hue is allowed and trimmed.
-                                ColorHSL hsl = new ColorHSL(strs[0].Trim().TrimEnd('°').ToInt(), d1.ToInt(), d2.ToInt());
+                                ColorHSL hsl = new ColorHSL(strs[0].Trim().TrimEnd('°').ToInt(), s.ToInt(), l.ToInt());
                                 ColorRGB rgb = ColorHelper.HslToRgb(hsl);
                                 this.LblColor.BackColor = Color.FromArgb(rgb.R, rgb.G, rgb.B);
                                 convert = true;
@@ -123,13 +123,13 @@ namespace galreNo
                         case "hsv":
                             if (strs.Length == 3)
                             {
-                                string str11 = strs[1].Trim();
-                                string str12 = strs[2].Trim();
-                                double d1 = (str11.TrimEnd('%').ToDouble() * 255).ToInt();
-                                if (str11.EndsWith("%")) d1 /= 100;
-                                double d2 = (str12.TrimEnd('%').ToDouble() * 255).ToInt();
-                                if (str12.EndsWith("%")) d2 /= 100;
-                                ColorHSV hsv = new ColorHSV(strs[0].Trim().TrimEnd('°').ToInt(), d1.ToInt(), d2.ToInt());
+                                string sText = strs[1].Trim();
+                                string vText = strs[2].Trim();
+                                double s = (sText.TrimEnd('%').ToDouble() * 255).ToInt();
+                                if (sText.EndsWith("%")) s /= 100;
+                                double v = (vText.TrimEnd('%').ToDouble() * 255).ToInt();
+                                if (vText.EndsWith("%")) v /= 100;
+                                ColorHSV hsv = new ColorHSV(strs[0].Trim().TrimEnd('°').ToInt(), s.ToInt(), v.ToInt());
                                 ColorRGB rgb = ColorHelper.HsvToRgb(hsv);
                                 this.LblColor.BackColor = Color.FromArgb(rgb.R, rgb.G, rgb.B);
                                 convert = true;

@@ -20,13 +20,13 @@ namespace galreNo
             InitializeComponent();
             // The same handlers are wired to the button and to each child, so clicks and hover on
             // any part act as on the button.
-            hp(this);
-            hp(pictureBox1);
-            hp(label1);
-            hp(zhLoading1);
+            AttachHandlers(this);
+            AttachHandlers(pictureBox1);
+            AttachHandlers(label1);
+            AttachHandlers(zhLoading1);
         }
 
-        private void hp(Control ct)
+        private void AttachHandlers(Control ct)
         {
             ct.Click += new System.EventHandler(Button_Click);
             ct.MouseDown += new System.Windows.Forms.MouseEventHandler(Ct_MouseDown);

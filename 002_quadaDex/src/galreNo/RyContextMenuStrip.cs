@@ -86,12 +86,12 @@ namespace galreNo
                 // The window is clipped to a rounded region with 7x7 corners, starting at 1,1. The
                 // region is set only once at creation, so later size changes keep the old shape.
                 // After SetWindowRgn succeeds, the system owns the region handle.
-                int i = Win32.CreateRoundRectRgn(1, 1, ClientSize.Width, Height, 7, 7);
-                Win32.SetWindowRgn(Handle, i, true);
+                int hRgn = Win32.CreateRoundRectRgn(1, 1, ClientSize.Width, Height, 7, 7);
+                Win32.SetWindowRgn(Handle, hRgn, true);
             }
             // -26 is GCL_STYLE, and setting it to 0 clears every class style (such as the drop
             // shadow). This changes the window class, so it affects every window of that class.
-            int result = Win32.SetClassLong(Handle, (-26), 0);
+            Win32.SetClassLong(Handle, (-26), 0);
 
         }
 

@@ -56,13 +56,13 @@ namespace galreNo
 				// For example, Ctrl+Shift gives 6.
 				int nMod = 0;
 				if ((m_Modifiers & Keys.Alt) != 0)
-					nMod = nMod | (1);
+					nMod = nMod | (int)KeyModifiers.Alt;
 				if ((m_Modifiers & Keys.Control) != 0)
-					nMod = nMod | 2;
+					nMod = nMod | (int)KeyModifiers.Ctrl;
 				if ((m_Modifiers & Keys.Shift) != 0)
-					nMod = nMod | 4;
+					nMod = nMod | (int)KeyModifiers.Shift;
 				if ((m_Modifiers & Keys.LWin) != 0 || (m_Modifiers & Keys.RWin) != 0)
-					nMod = nMod | 8;
+					nMod = nMod | (int)KeyModifiers.Win;
 				return nMod;
 			}
 			set
@@ -71,13 +71,13 @@ namespace galreNo
 				// so setting T_Key and T_Modifiers in either order ends with both shown. Win is
 				// stored as LWin, which reads back as 8.
 				this.m_Modifiers = Keys.None;
-				if ((value & 1) != 0)
+				if ((value & (int)KeyModifiers.Alt) != 0)
 					m_Modifiers |= Keys.Alt;
-				if ((value & 2) != 0)
+				if ((value & (int)KeyModifiers.Ctrl) != 0)
 					m_Modifiers |= Keys.Control;
-				if ((value & 4) != 0)
+				if ((value & (int)KeyModifiers.Shift) != 0)
 					m_Modifiers |= Keys.Shift;
-				if ((value & 8) != 0)
+				if ((value & (int)KeyModifiers.Win) != 0)
 					m_Modifiers |= Keys.LWin;
 				HotkeyValue thk;
 				thk = new HotkeyValue(m_Modifiers, m_Key);
