@@ -47,7 +47,7 @@ namespace QuickMsg
             // -4 is GWL_WNDPROC: the form's window procedure is replaced and the old one kept for
             // chaining. The delegate field keeps the thunk alive; if it were collected, native
             // calls would go to freed code. A 64-bit process needs the Ptr form.
-            oldWndFunc = IntPtr.Size == 8 ? SetWindowLongPtr(handle, -4, wndProcDelegate) : SetWindowLong(handle, -4, wndProcDelegate);
+            oldWndFunc = IntPtr.Size == 8 ? SetWindowLongPtr(handle, MyDb.RyWin32.GWL_WNDPROC, wndProcDelegate) : SetWindowLong(handle, MyDb.RyWin32.GWL_WNDPROC, wndProcDelegate);
         }
 
         /// <summary>
@@ -56,8 +56,8 @@ namespace QuickMsg
         ~CustomMsg() {
             // The finalizer runs on the GC thread, possibly after the window is gone, and puts
             // back the original procedure.
-            if (IntPtr.Size == 8) WinAPI.User32.SetWindowLongPtr(handle, -4, oldWndFunc);
-            else WinAPI.User32.SetWindowLong(handle, -4, oldWndFunc);
+            if (IntPtr.Size == 8) WinAPI.User32.SetWindowLongPtr(handle, MyDb.RyWin32.GWL_WNDPROC, oldWndFunc);
+            else WinAPI.User32.SetWindowLong(handle, MyDb.RyWin32.GWL_WNDPROC, oldWndFunc);
         }
 
         /// <summary>
@@ -80,17 +80,17 @@ namespace QuickMsg
             //要到达WndProc()函数中,窗体对象的HandleCreated属性值必须为真。
             //在递归跳用的最上层(Application.Run())窗口已激活，松开鼠标才为真。
             //WM_COPYDATA = 74
-            if (m.Msg == 74) //消息事件
+            if (m.Msg == MyDb.RyWin32.WM_COPYDATA) //消息事件
             {
-                IntPtr handle;
-                string msg = MyDb.RyWin32.GetMsg(m, out handle);
-                MsgArgs msg_args2 = new MsgArgs { From_handle = handle, WParam = m.WParam.ToInt32(), Msg_text = msg };
+                IntPtr from_handle;
+                string msg = MyDb.RyWin32.GetMsg(m, out from_handle);
+                MsgArgs msg_args = new MsgArgs { From_handle = from_handle, WParam = m.WParam.ToInt32(), Msg_text = msg };
                 // The event runs off the window thread so that a slow handler does not hold up the
                 // sender's SendMessage; a reply is sent only if the handler set Reply_Text.
                 Thread thread = new Thread(() => {
-                    OnMsg?.Invoke(this, msg_args2);
-                    if (msg_args2.Reply_Text != "") {
-                        Send(handle, msg_args2.WParam, msg_args2.Reply_Text);
+                    OnMsg?.Invoke(this, msg_args);
+                    if (msg_args.Reply_Text != "") {
+                        Send(from_handle, msg_args.WParam, msg_args.Reply_Text);
                     }
                 });
                 thread.Start();
@@ -177,14 +177,14 @@ public class MsgClient
             dom.SetAttrValue("op", "connect");   //操作
             dom.SetAttrValue("clientid", client_id);
             // IsOk stays false until the main window answers "connected".
-            MSG.Send(main_handle, 1000, "xml" + dom.XMLText);
+            MSG.Send(main_handle, MyDb.RyWin32.Sys_chanel_id, "xml" + dom.XMLText);
         }
         ~MsgClient() {
             DisConnect();
         }
 
         public void DisConnect() {
-            if (IsOk) MSG.Send(main_handle, 1000, "disconnect");
+            if (IsOk) MSG.Send(main_handle, MyDb.RyWin32.Sys_chanel_id, "disconnect");
             IsOk = false;
         }
 
@@ -197,7 +197,7 @@ public class MsgClient
         public void SendHeart() {
             // Sent synchronously through Send2; the main window answers "heart", which updates
             // Last_RecvTime.
-            MSG?.Send2(main_handle, 1000, "heart");
+            MSG?.Send2(main_handle, MyDb.RyWin32.Sys_chanel_id, "heart");
         }
 
         /// <summary>
@@ -213,7 +213,7 @@ public class MsgClient
             // Any message, not only heartbeats, counts as a sign that the main window is alive.
             Last_RecvTime = DateTime.Now;
              OnMsg?.Invoke( this,e);
-            if (e.WParam == 1000)//消息1000为内置消息
+            if (e.WParam == MyDb.RyWin32.Sys_chanel_id)//消息1000为内置消息
             {
                 switch (e.Msg_text) {
                     case "connected":

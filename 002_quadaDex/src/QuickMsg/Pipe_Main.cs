@@ -81,7 +81,7 @@ namespace QuickMsg
             dom.SetAttrValue("op", "resize");   //操作
             dom.SetAttrValue("width", width);
             dom.SetAttrValue("height", height);
-            SendAll(1000, "xml" + dom.XMLText);
+            SendAll(MyDb.RyWin32.Sys_chanel_id, "xml" + dom.XMLText);
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace QuickMsg
         /// 关闭客户程序
         /// </summary>
         public void CloseClient() {
-            SendAll(1000, "close");
+            SendAll(MyDb.RyWin32.Sys_chanel_id, "close");
             // The list is cleared right after the close messages are sent, without waiting for
             // replies.
             Client_list.Clear();
@@ -127,7 +127,7 @@ namespace QuickMsg
         /// <param name="handle"></param>
         public void CloseClient(IntPtr handle) {
             // Unlike the ClientItem overload, this one leaves the client in Client_list.
-            MSG.Send(handle, 1000, "close");
+            MSG.Send(handle, MyDb.RyWin32.Sys_chanel_id, "close");
         }
 
         /// <summary>
@@ -135,7 +135,7 @@ namespace QuickMsg
         /// </summary>
         /// <param name="item"></param>
         public void CloseClient(ClientItem item) {
-            MSG.Send(item.Handle, 1000, "close");
+            MSG.Send(item.Handle, MyDb.RyWin32.Sys_chanel_id, "close");
             for (int i = Client_list.Count - 1; i >= 0; i--) {
                 if (Client_list[i].Handle == item.Handle) {
                     Client_list.RemoveAt(i);
@@ -177,7 +177,7 @@ namespace QuickMsg
         /// </summary>
         private void MSG_OnMsg(object sender,MsgArgs e) {
             OnMsg?.Invoke(this, e);
-            if (e.WParam == 1000) {
+            if (e.WParam == MyDb.RyWin32.Sys_chanel_id) {
                 switch (e.Msg_text) {
                     case "disconnect":
                         //移除客户断开
@@ -191,7 +191,7 @@ namespace QuickMsg
                         break;
                     case "heart":
                         // The heartbeat is echoed so the client can update Last_RecvTime.
-                        MSG.Send(e.From_handle, 1000, "heart");
+                        MSG.Send(e.From_handle, MyDb.RyWin32.Sys_chanel_id, "heart");
                         for (int i = Client_list.Count - 1; i >= 0; i--) {
                             if (Client_list[i].Handle == e.From_handle) {
                                 Client_list[i].HeartTime = DateTime.Now;

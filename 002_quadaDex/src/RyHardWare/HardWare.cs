@@ -47,9 +47,9 @@ namespace RyHardWare
             return reStr.Trim();
         }
         /// <summary>
-        /// Wraps a Storage so that iu can append nodes to it through a ref parameter.
+        /// Wraps a Storage so that AddItem can append nodes to it through a ref parameter.
         /// </summary>
-        private struct eq
+        private struct StorageHolder
         {
             public Storage mStor;
         }
@@ -445,19 +445,19 @@ namespace RyHardWare
             // text with one "label value" pair per line.
             if (getbyXML)
             {
-                eq t;
-                t.mStor = new Storage();
-                iu("主板", GetBaseBoardInfo(), ref t);
-                iu("处理器", GetCPU(), ref t);
-                iu("显卡", GetVideoInfo(), ref t);
-                iu("内存", GetMemoryInfo(), ref t);
+                StorageHolder holder;
+                holder.mStor = new Storage();
+                AddItem("主板", GetBaseBoardInfo(), ref holder);
+                AddItem("处理器", GetCPU(), ref holder);
+                AddItem("显卡", GetVideoInfo(), ref holder);
+                AddItem("内存", GetMemoryInfo(), ref holder);
 
                 var list = GetDiskListInfo();
                 for (int i = 0; i < list.Count; i++)
                 {
-                    iu(i == 0 ? "主硬盘 " : "硬盘", list[i], ref t);
+                    AddItem(i == 0 ? "主硬盘 " : "硬盘", list[i], ref holder);
                 }
-                return t.mStor.XMLText;
+                return holder.mStor.XMLText;
             }
             else
             {
@@ -478,11 +478,11 @@ namespace RyHardWare
             if (obj == null) return "";
             return obj.ToString();
         }
-        private static void iu(string name, string value, ref eq a)
+        private static void AddItem(string name, string value, ref StorageHolder holder)
         {
             // Adds a node named after the item, then sets its value attribute.
-            a.mStor.AddNode2("name", name);
-            a.mStor.SetAttrValue("value", value);
+            holder.mStor.AddNode2("name", name);
+            holder.mStor.SetAttrValue("value", value);
         }
     }
 }

@@ -85,15 +85,15 @@ namespace RyHardWare
                     return -2;
                 }
                 IPAddress ipAddress = IPAddress.Parse(_ip);
-                using UdpClient upd = new UdpClient();
+                using UdpClient udp = new UdpClient();
                 // The packet goes to the subnet's broadcast address, which the socket must allow.
-                upd.EnableBroadcast = true;
+                udp.EnableBroadcast = true;
 
                 byte[] bIP = ipAddress.GetAddressBytes();
                 bIP[bIP.Length - 1] = 255;
                 IPAddress B_IP = new IPAddress(bIP);
 
-                upd.Connect(B_IP, 7);
+                udp.Connect(B_IP, 7);
                 // Builds a Wake-on-LAN magic packet: 6 bytes of 0xFF, then the MAC repeated 16
                 // times (6 + 16×6 = 102 bytes).
                 byte[] bData = new byte[102];
@@ -107,7 +107,7 @@ namespace RyHardWare
 
                 // Returns 1 if the whole packet was sent, 0 on a short send, -1 on any exception,
                 // and -2 for a bad MAC.
-                iCount = upd.Send(bData, bData.Length);
+                iCount = udp.Send(bData, bData.Length);
                 if (iCount != bData.Length)
                 {
                     return 0;
@@ -132,8 +132,8 @@ namespace RyHardWare
                 {
                     return -2;
                 }
-                using UdpClient upd = new UdpClient();
-                upd.Connect(_hostname, port);
+                using UdpClient udp = new UdpClient();
+                udp.Connect(_hostname, port);
                 byte[] bData = new byte[102];
                 int iCount;
                 for (int i = 0; i < 6; i++) bData[i] = 255;
@@ -143,7 +143,7 @@ namespace RyHardWare
                     for (int j = 0; j < 6; j++) bData[i * 6 + j] = bMac[j];
                 }
 
-                iCount = upd.Send(bData, bData.Length);
+                iCount = udp.Send(bData, bData.Length);
                 if (iCount != bData.Length)
                 {
                     return 0;

@@ -166,16 +166,16 @@ namespace SysFuns
             Keys __key = Keys.None;
             try
             {
-                string[] key_ArgbHex = hotkey.Split('+');
-                if (key_ArgbHex.Length == 1 && key_ArgbHex[0].IsInt())
+                string[] keyParts = hotkey.Split('+');
+                if (keyParts.Length == 1 && keyParts[0].IsInt())
                 {
                     __Modifiers = 0;
-                    __key = (Keys)(key_ArgbHex[0].ToInt(0));
+                    __key = (Keys)(keyParts[0].ToInt(0));
                 }
-                else if (key_ArgbHex.Length == 2 && key_ArgbHex[0].IsInt() && key_ArgbHex[1].IsInt())
+                else if (keyParts.Length == 2 && keyParts[0].IsInt() && keyParts[1].IsInt())
                 {
-                    __Modifiers = key_ArgbHex[0].ToInt(0);
-                    __key = (Keys)(key_ArgbHex[1].ToInt(0));
+                    __Modifiers = keyParts[0].ToInt(0);
+                    __key = (Keys)(keyParts[1].ToInt(0));
                 }
             }
             catch
@@ -193,79 +193,79 @@ namespace SysFuns
         /// </summary>
         public void LoadHotKeyStr(String hotkey)
         {
-            KeyData Th = new KeyData();
-            Th.T_Modifiers = 0;
-            Th.T_Key = Keys.None;
+            KeyData keyData = new KeyData();
+            keyData.T_Modifiers = 0;
+            keyData.T_Key = Keys.None;
             try
             {
-                string[] key_ArgbHex = hotkey.Split('+');
-                if (key_ArgbHex.Length == 1)
+                string[] keyParts = hotkey.Split('+');
+                if (keyParts.Length == 1)
                 {
-                    Th.T_Modifiers = 0;
-                    string key = key_ArgbHex[0];
+                    keyData.T_Modifiers = 0;
+                    string key = keyParts[0];
                     // A lone one-character part is not taken as a key. Only longer names such as
                     // F1 pass.
                     if (key.Length != 1)
                     {
-                        ParseKey(key, ref Th);
+                        ParseKey(key, ref keyData);
                     }
                     else
                     {
-                        Th.T_Key = Keys.None;
+                        keyData.T_Key = Keys.None;
                     }
                 }
-                else if (key_ArgbHex.Length == 2)
+                else if (keyParts.Length == 2)
                 {
                     // 判断修饰是否合法
-                    if (!IsKeyModifier(key_ArgbHex[0]))
+                    if (!IsKeyModifier(keyParts[0]))
                     {
-                        Th.T_Modifiers = 0;
-                        Th.T_Key = Keys.None;
+                        keyData.T_Modifiers = 0;
+                        keyData.T_Key = Keys.None;
                     }
                     else
                     {
-                        object modifier1 = Enum.Parse(typeof(KeyModifiers), key_ArgbHex[0]);
-                        Th.T_Modifiers = (int)modifier1;
-                        ParseKey(key_ArgbHex[1], ref Th);
+                        object modifier1 = Enum.Parse(typeof(KeyModifiers), keyParts[0]);
+                        keyData.T_Modifiers = (int)modifier1;
+                        ParseKey(keyParts[1], ref keyData);
                     }
                 }
-                else if (key_ArgbHex.Length == 3)
+                else if (keyParts.Length == 3)
                 {
                     // Modifier values are summed, so a repeated name would double a value rather
                     // than set one flag. Such input is rejected.
-                    if (!(IsKeyModifier(key_ArgbHex[0]) && IsKeyModifier(key_ArgbHex[1])) || (key_ArgbHex[0] == key_ArgbHex[1]))
+                    if (!(IsKeyModifier(keyParts[0]) && IsKeyModifier(keyParts[1])) || (keyParts[0] == keyParts[1]))
                     {
-                        Th.T_Modifiers = 0;
-                        Th.T_Key = Keys.None;
+                        keyData.T_Modifiers = 0;
+                        keyData.T_Key = Keys.None;
                     }
                     else
                     {
-                        object modifier1 = Enum.Parse(typeof(KeyModifiers), key_ArgbHex[0]);
-                        object modifier2 = Enum.Parse(typeof(KeyModifiers), key_ArgbHex[1]);
-                        Th.T_Modifiers = (int)modifier1 + (int)modifier2;
-                        ParseKey(key_ArgbHex[2], ref Th);
+                        object modifier1 = Enum.Parse(typeof(KeyModifiers), keyParts[0]);
+                        object modifier2 = Enum.Parse(typeof(KeyModifiers), keyParts[1]);
+                        keyData.T_Modifiers = (int)modifier1 + (int)modifier2;
+                        ParseKey(keyParts[2], ref keyData);
                     }
                 }
-                else if (key_ArgbHex.Length == 4)
+                else if (keyParts.Length == 4)
                 {
-                    if (!(IsKeyModifier(key_ArgbHex[0])
-                        && IsKeyModifier(key_ArgbHex[1])
-                        && IsKeyModifier(key_ArgbHex[2]))
-                        || (key_ArgbHex[0] == key_ArgbHex[1])
-                        || (key_ArgbHex[1] == key_ArgbHex[2])
-                        || (key_ArgbHex[0] == key_ArgbHex[2])
+                    if (!(IsKeyModifier(keyParts[0])
+                        && IsKeyModifier(keyParts[1])
+                        && IsKeyModifier(keyParts[2]))
+                        || (keyParts[0] == keyParts[1])
+                        || (keyParts[1] == keyParts[2])
+                        || (keyParts[0] == keyParts[2])
                         )
                     {
-                        Th.T_Modifiers = 0;
-                        Th.T_Key = Keys.None;
+                        keyData.T_Modifiers = 0;
+                        keyData.T_Key = Keys.None;
                     }
                     else
                     {
-                        object modifier1 = Enum.Parse(typeof(KeyModifiers), key_ArgbHex[0]);
-                        object modifier2 = Enum.Parse(typeof(KeyModifiers), key_ArgbHex[1]);
-                        object modifier3 = Enum.Parse(typeof(KeyModifiers), key_ArgbHex[2]);
-                        Th.T_Modifiers = (int)modifier1 + (int)modifier2 + (int)modifier3;
-                        ParseKey(key_ArgbHex[3], ref Th);
+                        object modifier1 = Enum.Parse(typeof(KeyModifiers), keyParts[0]);
+                        object modifier2 = Enum.Parse(typeof(KeyModifiers), keyParts[1]);
+                        object modifier3 = Enum.Parse(typeof(KeyModifiers), keyParts[2]);
+                        keyData.T_Modifiers = (int)modifier1 + (int)modifier2 + (int)modifier3;
+                        ParseKey(keyParts[3], ref keyData);
                     }
                 }
             }
@@ -273,9 +273,9 @@ namespace SysFuns
             {
 
             }
-            this.Modifiers_Int = Th.T_Modifiers;
-            this.Modifiers = ConvertModifier(Th.T_Modifiers);
-            this.KeyCode = Th.T_Key;
+            this.Modifiers_Int = keyData.T_Modifiers;
+            this.Modifiers = ConvertModifier(keyData.T_Modifiers);
+            this.KeyCode = keyData.T_Key;
         }
         /// <summary>
         /// The integer mask uses Alt 1, Ctrl 2, Shift 4, Win 8, and Win maps to Keys.LWin. For
@@ -378,19 +378,19 @@ namespace SysFuns
         /// Short aliases are checked first because Esc and PgDn are not Keys names. A failed parse
         /// also clears the modifiers, so the whole hotkey becomes empty.
         /// </summary>
-        private static void ParseKey(string _key, ref KeyData a)
+        private static void ParseKey(string _key, ref KeyData keyData)
         {
             if (_key == "Enter")
             {
-                a.T_Key = Keys.Return;
+                keyData.T_Key = Keys.Return;
             }
             else if (_key == "Esc")
             {
-                a.T_Key = Keys.Escape;
+                keyData.T_Key = Keys.Escape;
             }
             else if (_key == "PgDn")
             {
-                a.T_Key = Keys.Next;
+                keyData.T_Key = Keys.Next;
             }
             else
             {
@@ -398,15 +398,15 @@ namespace SysFuns
                 {
 
 
-                    if (!Enum.TryParse<Keys>(_key, out a.T_Key))
+                    if (!Enum.TryParse<Keys>(_key, out keyData.T_Key))
                     {
-                        a.T_Modifiers = 0;
-                        a.T_Key = Keys.None;
+                        keyData.T_Modifiers = 0;
+                        keyData.T_Key = Keys.None;
                     }
                     else
                     {
                         object parsedKey = Enum.Parse(typeof(Keys), _key);
-                        a.T_Key = (Keys)parsedKey;
+                        keyData.T_Key = (Keys)parsedKey;
                     }
                 }
                 catch

@@ -124,12 +124,12 @@ namespace SysFuns
         /// <returns>成功则返回true，反之。</returns>
         public bool RegHotKey(int id, KeyModifiers fsModifiers, Keys vk)
         {
-            bool resule = RegisterHotKey(handle, id, fsModifiers, vk);
-            if (resule)
+            bool result = RegisterHotKey(handle, id, fsModifiers, vk);
+            if (result)
             {
                 list_hotkey.Add(new HotKeyType(id, fsModifiers, vk));
             }
-            return resule;
+            return result;
         }
 
 
@@ -163,12 +163,12 @@ namespace SysFuns
                 return false;
             }
             else {
-                bool resule = RegisterHotKey(handle, id, (KeyModifiers)fsModifiers, vk);
-                if (resule)
+                bool result = RegisterHotKey(handle, id, (KeyModifiers)fsModifiers, vk);
+                if (result)
                 {
                     list_hotkey.Add(new HotKeyType(id, Tag, (KeyModifiers)fsModifiers, vk));
                 }
-                return resule;
+                return result;
             }
           
         }
@@ -259,7 +259,7 @@ namespace SysFuns
                     for (int i = list_hotkey.Count - 1; i >= 0; i--)
                     {
                         HotKeyType us_key = list_hotkey[i];
-                        if ((long)m.WParam.ToInt32() == us_key.id)
+                        if (m.WParam.ToInt32() == us_key.id)
                         {
                             // The handler runs synchronously inside the message loop, so a slow
                             // handler holds up the window's other messages.
