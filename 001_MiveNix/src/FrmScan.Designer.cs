@@ -234,9 +234,9 @@ namespace MiveNix
             this.Name = "FrmScan";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "扫描";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FrmStart_FormClosing);
-            this.Load += new System.EventHandler(this.FrmStart_Load);
-            this.Shown += new System.EventHandler(this.FrmStart_Shown);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FrmScan_FormClosing);
+            this.Load += new System.EventHandler(this.FrmScan_Load);
+            this.Shown += new System.EventHandler(this.FrmScan_Shown);
             this.chromeTabControl1.ResumeLayout(false);
             this.tabPage1.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.LvCbResult)).EndInit();

@@ -62,15 +62,15 @@ namespace MiveNix
             };
         }
 
-        private void FrmStart_Shown(object sender, EventArgs e)
+        private void FrmScan_Shown(object sender, EventArgs e)
         {
         }
 
-        private void FrmStart_FormClosing(object sender, FormClosingEventArgs e)
+        private void FrmScan_FormClosing(object sender, FormClosingEventArgs e)
         {
         }
 
-        private void FrmStart_Load(object sender, EventArgs e)
+        private void FrmScan_Load(object sender, EventArgs e)
         {
         }
         private int MaxLogsCount { get; set; } = 1000;
@@ -94,12 +94,12 @@ namespace MiveNix
             try
             {
                 Invoke(new Action(() => {
-                    int cot = LvLogs.GetItemCount();
+                    int count = LvLogs.GetItemCount();
                     // New entries go in at index 0, so the last row is always the oldest and is
                     // the one dropped once the count passes MaxLogsCount.
-                    if (cot > MaxLogsCount)
+                    if (count > MaxLogsCount)
                     {
-                        LvLogs.RemoveObject(LvLogs.GetModelObject(cot - 1));
+                        LvLogs.RemoveObject(LvLogs.GetModelObject(count - 1));
                     }
 
                     LvLogs.InsertObjects(0, new[] { new LogInfo { LogTime = DateTime.Now, LogText = log, LogTag = tag, Color = color } });

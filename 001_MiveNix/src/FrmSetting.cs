@@ -28,7 +28,7 @@ namespace MiveNix
         {
             mySetting.Save();
             quadaDex.RyRegedit.RegRoot = Microsoft.Win32.RegistryHive.CurrentUser;
-            quadaDex.RyRegedit.SetAutoRun(ChkAutoRun.Checked, "Money_Op", "\"" + Application.ExecutablePath.Replace("/", "\\") + "\" q");
+            quadaDex.RyRegedit.SetAutoRun(ChkAutoRun.Checked, Soft_ConstInfo.Soft_Id, "\"" + Application.ExecutablePath.Replace("/", "\\") + "\" " + Soft_ConstInfo.Soft_Pram);
 
             DialogResult = DialogResult.OK;
         }
@@ -46,7 +46,7 @@ namespace MiveNix
             quadaDex.RyRegedit.RegRoot = Microsoft.Win32.RegistryHive.CurrentUser;
             // The command is the quoted executable path plus " q", with forward slashes turned
             // into backslashes.
-            ChkAutoRun.Checked = quadaDex.RyRegedit.IsAutoRun("Money_Op", "\"" + Application.ExecutablePath.Replace("/", "\\") + "\" q");
+            ChkAutoRun.Checked = quadaDex.RyRegedit.IsAutoRun(Soft_ConstInfo.Soft_Id, "\"" + Application.ExecutablePath.Replace("/", "\\") + "\" " + Soft_ConstInfo.Soft_Pram);
 
         }
     }
