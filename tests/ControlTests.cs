@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// L3 colours and the colour dialog, L16 the hotkey box, L19 the galreNo controls, each shown on
+    /// Colours and the colour dialog, the hotkey box, the galreNo controls, each shown on
     /// a form under Xvfb; mouse and keys are real X input (XTest).
     /// </summary>
     public class ControlTests

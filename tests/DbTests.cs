@@ -10,8 +10,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// L15 database providers (SQLite, MySQL on the MariaDB that run.sh starts, SQL Server's
-    /// failure path), P6 the settings database, P7 LoadSetting.
+    /// Database providers (SQLite, MySQL on the MariaDB that run.sh starts, SQL Server's
+    /// failure path), the settings database, LoadSetting.
     /// </summary>
     public class DbTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// L11 RyImage on images drawn here, L13 ThreadManager's limit.
+    /// RyImage on images drawn here, ThreadManager's limit.
     /// </summary>
     public class ImageTests : IDisposable
     {

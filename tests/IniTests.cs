@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// L4 INI files (Ini, through the kernel32 stand-in) and the holiday marks of P3.
+    /// INI files (Ini, through the kernel32 stand-in) and the holiday marks of the calendar tab.
     /// </summary>
     public class IniTests : IDisposable
     {

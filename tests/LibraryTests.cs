@@ -15,8 +15,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// L5 Storage, L6 Authority, L7 JsonExt, L8 HTML helpers, L9 text, L10 dates, L12 registry,
-    /// L16 hotkey text, L18 MAC and runtime checks.
+    /// Storage, Authority, JsonExt, HTML helpers, text, dates, registry,
+    /// hotkey text, MAC and runtime checks.
     /// </summary>
     public class LibraryTests
     {

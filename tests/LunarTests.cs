@@ -4,7 +4,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// L1: lunar dates, leap months, solar terms and the dog days from ChinaDate.
+    /// Lunar dates, leap months, solar terms and the dog days from ChinaDate.
     /// </summary>
     public class LunarTests
     {

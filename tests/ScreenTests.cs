@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// P4 the scan screen, P5 the settings dialog, both opened from the main window.
+    /// The scan screen and the settings dialog, both opened from the main window.
     /// </summary>
     public class ScreenTests
     {

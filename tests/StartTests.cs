@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// P1 start, P2 the main window's web request, P3 the calendar tab.
+    /// The start, the main window's web request, the calendar tab.
     /// </summary>
     public class StartTests
     {
@@ -60,7 +60,7 @@ namespace Tests
     }
 
     /// <summary>
-    /// P8: unhandled errors show a message box and leave the error file beside the program.
+    /// Unhandled errors show a message box and leave the error file beside the program.
     /// </summary>
     public class ErrorTests
     {
