@@ -3,8 +3,8 @@
 # proxy that its main window goes through; the proxy is stopped when the program ends.
 set -u
 cd "$(dirname "$0")"
-dotnet build 001_MiveNix/MiveNix.csproj -nologo -v q || exit 1
-out=001_MiveNix/bin/Debug/net48
+dotnet build MiveNix/MiveNix.csproj -nologo -v q || exit 1
+out=MiveNix/bin/Debug/net48
 work=$(mktemp -d)
 trap 'kill $(cat "$work"/*.pid 2>/dev/null) 2>/dev/null; rm -rf "$work"' EXIT
 trap 'exit 130' INT TERM
