@@ -58,13 +58,13 @@ namespace quadaDex
             wndProcDelegate = new WndProcDelegate(WndProc);
             // Index -4 is GWL_WNDPROC. The previous procedure returned here is needed to forward
             // every message and to put it back later; a 64-bit process needs the Ptr form.
-            oldWndFunc = IntPtr.Size == 8 ? SetWindowLongPtr(handle, -4, wndProcDelegate) : SetWindowLong(handle, -4, wndProcDelegate);
+            oldWndFunc = IntPtr.Size == 8 ? SetWindowLongPtr(handle, MyDb.RyWin32.GWL_WNDPROC, wndProcDelegate) : SetWindowLong(handle, MyDb.RyWin32.GWL_WNDPROC, wndProcDelegate);
         }
         ~SuperForm()
         {
             //窗体销毁
-            if (IntPtr.Size == 8) User32.SetWindowLongPtr(handle, -4, oldWndFunc);
-            else User32.SetWindowLong(handle, -4, oldWndFunc);
+            if (IntPtr.Size == 8) User32.SetWindowLongPtr(handle, MyDb.RyWin32.GWL_WNDPROC, oldWndFunc);
+            else User32.SetWindowLong(handle, MyDb.RyWin32.GWL_WNDPROC, oldWndFunc);
         }
 
         /// <summary>
